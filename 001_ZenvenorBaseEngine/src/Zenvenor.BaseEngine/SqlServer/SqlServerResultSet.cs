@@ -1,0 +1,85 @@
+using System;
+using System.Data.SqlClient;
+using Zenvenor.BaseEngine.Interfaces;
+
+namespace Zenvenor.BaseEngine.SqlServer
+{
+    public class SqlServerResultSet : IBaseResultSet
+   {
+        #region FIELDS
+
+        private SqlDataReader sqldR = null;
+        #endregion
+ 
+
+        public SqlServerResultSet(SqlDataReader reader)
+        {
+            sqldR = reader;
+        }
+
+        #region IBaseResultSet MEMBERS
+
+        public override bool GetBool(int index)
+        {
+            return sqldR.GetBoolean(index);
+        }
+
+        public override byte GetByte(int index)
+        {
+           return sqldR.GetByte(index);
+        }
+
+        public override short GetInt16(int index)
+        {
+           
+            return sqldR.GetInt16(index);
+        }
+
+        public override int GetInt32(int index)
+        {
+           return sqldR.GetInt32(index);
+        }
+
+        public override long GetInt64(int index)
+        {
+            return sqldR.GetInt64(index);
+        }
+
+        public override float GetSingle(int index)
+        {
+            return sqldR.GetFloat(index);
+        }
+
+        public override decimal GetDecimal(int index)
+        {
+            return sqldR.GetDecimal(index);
+        }
+
+        public override double GetDouble(int index)
+        {
+            return sqldR.GetDouble(index);
+        }
+
+        public override string GetString(int index)
+        {
+            return sqldR.GetString(index);
+        }
+
+        public override DateTime GetDateTime(int index)
+        {
+            return sqldR.GetDateTime(index);
+        }
+
+        public override bool NextResult()
+        {
+            return sqldR.NextResult();
+        }
+
+        public override void Close()
+        {
+            sqldR.Close();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using Zenvenor.Mediator.FullClasses;
+using Zenvenor.NetworkEngine.Abstract.Engines;
+using Zenvenor.Mediator.BinaryClasses;
+
+namespace Zenvenor.NetworkEngine.Concrete.Engines.Serialisation
+{
+    public class BinarySerialisationEngine : ISerialisationEngine
+    {
+
+        public override byte[] Serialise(object obj)
+        {
+            try
+            {
+                BinaryFormatter bf = new BinaryFormatter();
+                MemoryStream ms = new MemoryStream();
+                bf.Serialize(ms, obj);
+
+                return (ms.GetBuffer());
+            }
+            catch (Exception e)
+            {
+                ISerialisationEngine.logger.Error("Unable to Serialise : " + (obj == null ? "null" : obj.GetType().ToString()) + " ; " + e.Message);
+                return (null);
+            }
+        }
+
+        public override object Deserialise(byte[] array)
+        {
+            try
+            {
+                BinaryFormatter bf = new BinaryFormatter();
+                MemoryStream ms = new MemoryStream(array);
+
+                return (bf.Deserialize(ms));
+
+            }
+            catch (Exception e)
+            {
+                ISerialisationEngine.logger.Error("Unable to Deserialise " + (array == null ? "null" : array.GetType().ToString()) + " ; " + e.Message);
+                return (null);
+            }
+        }
+    }
+}

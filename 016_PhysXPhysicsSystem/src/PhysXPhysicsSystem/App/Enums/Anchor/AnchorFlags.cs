@@ -1,0 +1,12 @@
+namespace App.Enums.Anchor
+{
+	using System;
+
+	[Flags]
+	internal enum AnchorFlags
+	{
+		AnchorLeft = 1,
+		AnchorRight = 2,
+		AnchorTop = 4
+	}
+}

@@ -1,0 +1,10 @@
+namespace App.Enums.Border
+{
+	using System;
+
+	[Flags]
+	internal enum BorderFlags
+	{
+		Thin = 1
+	}
+}

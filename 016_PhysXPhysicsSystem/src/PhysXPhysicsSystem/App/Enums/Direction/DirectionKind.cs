@@ -1,0 +1,9 @@
+namespace App.Enums.Direction
+{
+	internal enum DirectionKind
+	{
+		Neutral,
+		Forward,
+		Backward
+	}
+}

@@ -1,0 +1,10 @@
+namespace App.Enums.Priority
+{
+	internal enum PriorityLevel
+	{
+		Lowest,
+		Normal,
+		High,
+		Highest = 255
+	}
+}

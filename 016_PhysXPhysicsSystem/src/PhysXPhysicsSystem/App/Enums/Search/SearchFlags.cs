@@ -1,0 +1,11 @@
+namespace App.Enums.Search
+{
+	using System;
+
+	[Flags]
+	internal enum SearchFlags
+	{
+		CaseSensitive = 1,
+		WholeWord = 2
+	}
+}

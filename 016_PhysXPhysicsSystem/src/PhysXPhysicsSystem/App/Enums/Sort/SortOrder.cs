@@ -1,0 +1,9 @@
+namespace App.Enums.Sort
+{
+	internal enum SortOrder
+	{
+		Default,
+		Ascending,
+		Descending
+	}
+}

@@ -1,0 +1,9 @@
+namespace App.Enums.Status
+{
+	internal enum StatusCode
+	{
+		Ok,
+		Warning,
+		Error
+	}
+}

@@ -1,0 +1,12 @@
+namespace App.Enums.Token
+{
+	internal enum TokenKind
+	{
+		EndOfFile,
+		Identifier,
+		Number,
+		String,
+		Operator,
+		Keyword
+	}
+}

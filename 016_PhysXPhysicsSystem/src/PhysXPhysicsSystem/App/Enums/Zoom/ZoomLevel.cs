@@ -1,0 +1,9 @@
+namespace App.Enums.Zoom
+{
+	internal enum ZoomLevel
+	{
+		ZoomNone,
+		ZoomIn,
+		ZoomOut
+	}
+}

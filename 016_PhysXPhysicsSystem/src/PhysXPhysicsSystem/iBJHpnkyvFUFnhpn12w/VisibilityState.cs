@@ -1,0 +1,8 @@
+namespace iBJHpnkyvFUFnhpn12w
+{
+	internal enum VisibilityState
+	{
+		Hidden,
+		Visible
+	}
+}

@@ -1,0 +1,4 @@
+namespace Physics.Holders {
+    internal struct JointStatics {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Physics.Statics {
+    internal struct BodyStatics {
+    }
+}
