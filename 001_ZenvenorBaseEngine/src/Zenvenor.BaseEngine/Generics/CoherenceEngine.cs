@@ -9,7 +9,6 @@ using Zenvenor.BaseEngine.SqlServer;
 using Zenvenor.Mediator;
 using Zenvenor.Mediator.Database.Query;
 using Zenvenor.Mediator.Exceptions;
-using Zenvenor.Mediator.Database.Exception;
 using log4net;
 using System.Globalization;
 

@@ -32,6 +32,7 @@ namespace Zenvenor.BaseEngine.SqlServer
                 if (connection == null)
                 {
                     connection = new SqlConnection(connectionString);
+                    connection.Open();
                 }
                 else
                 {

@@ -72,7 +72,7 @@ namespace Zenvenor.BaseEngine.SqlServer
 
         public override bool NextResult()
         {
-            return sqldR.NextResult();
+            return sqldR.Read();
         }
 
         public override void Close()

@@ -7,7 +7,6 @@ using Zenvenor.NetworkEngine.Concrete.Engines.Serialisation;
 using Zenvenor.NetworkEngine.Abstract.Engines;
 using Zenvenor.Mediator.Exceptions;
 
-using Zenvenor.NetworkEngine.Com.Packet;
 using Zenvenor.NetworkEngine.Concrete.Engines.Protocole;
 using Zenvenor.NetworkEngine.Concrete.Engines.Frame;
 using log4net;
