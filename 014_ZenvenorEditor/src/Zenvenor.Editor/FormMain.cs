@@ -12,7 +12,7 @@ namespace Zenvenor.Editor
         /// <summary>
         /// File path directory of datas folder
         /// </summary>
-        public readonly string FilePaths = Path.Combine(Application.StartupPath, "..\\datas");
+        public readonly string FilePaths = Path.Combine(Application.StartupPath, "..", "datas");
 
         public FormMain()
         {

@@ -8,7 +8,6 @@ using Zenvenor.StateEditor.XmlObjects;
 using Zenvenor.Mediator.Toolbox;
 using System.Xml;
 using System.Drawing;
-using Zenvenor.StateEditor.Generate;
 using System.Diagnostics;
 
 namespace Zenvenor.StateEditor

@@ -18,6 +18,6 @@ namespace Zenvenor.StateEditor.XmlObjects
         public bool IsClientDeclenche;
         [XmlArray]
         [XmlArrayItem]
-        public IList<string> AllPacketAdmited = new List<string>();
+        public List<string> AllPacketAdmited = new List<string>();
     }
 }

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using Zenvenor.Mediator.Toolbox;
+using Zenvenor.Mediator.XmlClasses;
+using Zenvenor.PacketEditor;
+using Zenvenor.StateEditor;
+using Zenvenor.StateEditor.FormOption;
+
+namespace Zenvenor.Tests
+{
+    /// <summary>Éditeur serveur sous Xvfb (DISPLAY), un test à la fois</summary>
+    [Collection("WinForms")]
+    public class EditorTests : IDisposable
+    {
+        private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        private readonly string packetsXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Packets.xml");
+        private readonly List<Form> forms = new List<Form>();
+
+        public EditorTests()
+        {
+            UserControlStateEditor.XMLFilePathState = Path.Combine(dir, "States.xml");
+            UserControlStateEditor.XMLFilePathPacket = packetsXml;
+        }
+
+        public void Dispose()
+        {
+            forms.ForEach(f => f.Dispose());
+            Directory.Delete(dir, true);
+        }
+
+        private T Show<T>(T control) where T : Control
+        {
+            Form form = new Form();
+            form.Controls.Add(control);
+            form.Show();
+            Application.DoEvents();
+            forms.Add(form);
+            return control;
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).First();
+        }
+
+        private static void Call(object target, string method)
+        {
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>Agit sur le dialogue modal de type T dès qu'il est ouvert</summary>
+        private static void WhenShown<T>(Action<T> action) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null)
+                    return;
+                timer.Dispose();
+                action(form);
+            };
+            timer.Start();
+        }
+
+        private UserControlStateEditor EditorWithLinkedStates()
+        {
+            UserControlStateEditor editor = Show(new UserControlStateEditor());
+            Assert.Empty(editor.Controls.OfType<BulleTexte>());
+            Find<Button>(editor, "buttonAdd").PerformClick();
+            Find<Button>(editor, "buttonAdd").PerformClick();
+            BulleTexte[] states = editor.Controls.OfType<BulleTexte>().ToArray();
+            Find<TextBox>(states[0], "textBoxTexte").Text = "Login";
+            Find<TextBox>(states[1], "textBoxTexte").Text = "Play";
+            states[1].Location = new System.Drawing.Point(100, 200);
+            Call(states[0], "Mouse_Click");
+            Call(states[1], "Mouse_Click");
+
+            WhenShown<FormOptionLinkRepresentation>(link =>
+            {
+                ListBox packets = Find<ListBox>(link, "listBoxPacketSelection");
+                Assert.Equal(new object[] { "personnagehumain" }, packets.Items.Cast<object>());
+                packets.SelectedIndex = 0;
+                Find<Button>(link, "buttonAccept").PerformClick();
+            });
+            Find<Button>(editor, "buttonLink").PerformClick();
+            return editor;
+        }
+
+        [Fact]
+        public void Z7_LinkedStatesAreSavedReloadedAndExported()
+        {
+            EditorWithLinkedStates().SaveState(null, null);
+
+            UserControlStateEditor reloaded = Show(new UserControlStateEditor());
+            Assert.Equal(new[] { "Login", "Play" }, reloaded.Controls.OfType<BulleTexte>().Select(b => b.Modele.Texte).OrderBy(t => t));
+            LinkRepresentation link = reloaded.Controls.OfType<LinkRepresentation>().Single();
+            Assert.Equal(new[] { "Login", "Play", "personnagehumain" }, new[] { link.Modele.NamePere, link.Modele.NameFils }.Concat(link.Modele.AllPacketAdmited));
+
+            string code = null;
+            WhenShown<FormOptionGenerate>(generate =>
+            {
+                WhenShown<FormPrintGenerate>(print => { code = print.Texte; print.Close(); generate.Close(); });
+                Find<Button>(generate, "buttonGenerate").PerformClick();
+            });
+            Find<Button>(reloaded, "buttonExport").PerformClick();
+
+            Assert.Contains("case Login :", code);
+            Assert.Contains("Play_personnagehumain(ref actualState, ref packet, ref buffer);", code);
+        }
+
+        [Fact]
+        public void LinkOfARemovedStateDisappearsOnTheNextPaint()
+        {
+            UserControlStateEditor editor = EditorWithLinkedStates();
+            Assert.Single(editor.Controls.OfType<LinkRepresentation>());
+
+            Call(editor.Controls.OfType<BulleTexte>().First(), "Mouse_Click");
+            Find<Button>(editor, "buttonDelete").PerformClick();
+            editor.Refresh();
+
+            Assert.Single(editor.Controls.OfType<BulleTexte>());
+            Assert.Empty(editor.Controls.OfType<LinkRepresentation>());
+        }
+
+        [Fact]
+        public void Z8_PacketEditorShowsAndSavesThePackets()
+        {
+            UserControlPacketEditor.XMLFilePathPacket = Path.Combine(dir, UserControlPacketEditor.XMLFileNamePacket);
+            File.Copy(packetsXml, UserControlPacketEditor.XMLFilePathPacket);
+            UserControlPacketEditor editor = Show(new UserControlPacketEditor());
+
+            PropertyGrid grid = editor.Controls.OfType<PropertyGrid>().Single();
+            PropertyDescriptor packets = TypeDescriptor.GetProperties(grid.SelectedObject)["Packets"];
+            XmlPacket packet = ((IList<XmlPacket>)packets.GetValue(grid.SelectedObject)).Single();
+            Assert.Equal(new[] { "login", "password", "privilege" }, packet.Fields.Select(f => f.Name));
+            packet.Fields[2].Name = "rights";
+            editor.SaveState(null, null);
+
+            Assert.Equal("rights", XMLToolbox.XmlListPacketLoading(UserControlPacketEditor.XMLFilePathPacket).Single().Fields[2].Name);
+        }
+    }
+}
