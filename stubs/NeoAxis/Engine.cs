@@ -29,7 +29,7 @@ namespace Engine
 		public static void Warning( string text ) { Add( "Warning", text ); }
 	}
 
-	/// <summary>The application the engine runs. The host drives it: Create, DoTick, DoRender, DoKeyDown/Up.</summary>
+	/// <summary>The application the engine runs. The host drives it: Create, DoTick, RenderScene, DoKeyDown/Up.</summary>
 	public class EngineApp
 	{
 		public class VideoModeInfo
@@ -64,7 +64,7 @@ namespace Engine
 
 		public void DoTick( float delta ) { ScreenControlManager.Instance.Root.DoTick( delta ); }
 
-		public void DoRender()
+		public void RenderScene()
 		{
 			ScreenGuiRenderer.Clear();
 			RendererWorld.Instance.DefaultCamera.DebugGeometry.Clear();
