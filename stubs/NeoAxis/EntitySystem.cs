@@ -35,6 +35,7 @@ namespace Engine.EntitySystem
 		List<Entity> children = new List<Entity>();
 		List<Entity> relationships = new List<Entity>();
 		internal bool timer;
+		bool destroyed;
 
 		public EntityType Type { get { return type; } }
 		public string Name { get; set; }
@@ -82,10 +83,18 @@ namespace Engine.EntitySystem
 				Tick( this );
 		}
 
+		/// <summary>Marks the entity deleted; the world deletes it at the end of its tick.</summary>
+		internal void SetShouldDelete()
+		{
+			IsSetDeleted = true;
+			EntitySystemWorld.Instance.deleteQueue.Add( this );
+		}
+
 		public void SetDeleted()
 		{
-			if( IsSetDeleted )
+			if( destroyed )
 				return;
+			destroyed = true;
 			IsSetDeleted = true;
 			foreach( Entity child in children.ToArray() )
 				child.SetDeleted();
@@ -266,6 +275,7 @@ namespace Engine.EntitySystem
 	{
 		internal const float tickDelta = 1f / 30;
 		static readonly EntitySystemWorld instance = new EntitySystemWorld();
+		internal List<Entity> deleteQueue = new List<Entity>();
 
 		public static EntitySystemWorld Instance { get { return instance; } }
 		public WorldSimulationType WorldSimulationType { get; private set; }
@@ -277,19 +287,21 @@ namespace Engine.EntitySystem
 			foreach( Entity entity in Entities.Instance.live.ToArray() )
 				entity.SetDeleted();
 			WorldSimulationType = simulationType;
-			if( PhysicsWorld.Instance == null )
-				new PhysicsWorld();
+			new PhysicsWorld();
 			LogicSystemManager.Instance = new LogicSystemManager();
 			Entities.Instance.Create( worldType, null ).PostCreate();
 			return true;
 		}
 
-		/// <summary>One world tick: the sound device pulls its streams, then every created entity ticks.</summary>
+		/// <summary>One world tick: the sound device pulls its streams, every created entity ticks, those marked deleted go.</summary>
 		public void Tick( bool b )
 		{
 			SoundWorld.Instance.Update( tickDelta );
 			foreach( Entity entity in Entities.Instance.live.ToArray() )
 				entity.DoTick();
+			foreach( Entity entity in deleteQueue.ToArray() )
+				entity.SetDeleted();
+			deleteQueue.Clear();
 		}
 
 		public void ResetExecutedTime() { }

@@ -45,7 +45,7 @@ namespace GameEntities
 				dieObject.Rotation = Rotation;
 				dieObject.PostCreate();
 			}
-			SetDeleted();
+			SetShouldDelete();
 		}
 
 		public void SuspendPhysicsDuringMapLoading( bool suspend ) { }
@@ -150,10 +150,10 @@ namespace GameEntities
 
 		protected override void OnRender( Camera camera )
 		{
-			base.OnRender( camera );
 			ControlManager.Position3D = Position;
 			ControlManager.Rotation3D = Rotation;
 			ControlManager.Scale3D = new Vec3( 1, 1, 1 );
+			base.OnRender( camera );
 			ControlManager.Renderer.Quads.Clear();
 			MainControl.DoRenderUI( ControlManager.Renderer );
 		}

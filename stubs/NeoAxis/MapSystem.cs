@@ -28,7 +28,7 @@ namespace Engine.MapSystem
 		public event ObjectDelegate RemoveObjectFromNodesEvent;
 		public event RenderDelegate Render;
 
-		IEnumerable<MapObject> Objects { get { return Children.OfType<MapObject>().Where( o => o.IsPostCreated ); } }
+		IEnumerable<MapObject> Objects { get { return Children.OfType<MapObject>().Where( o => o.IsPostCreated && !o.IsSetDeleted ); } }
 
 		public void GetObjects( Bounds bounds, GetObjectsDelegate callback )
 		{

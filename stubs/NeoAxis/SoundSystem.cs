@@ -131,12 +131,17 @@ namespace Engine.SoundSystem
 		public void RecordStop() { }
 		public bool IsRecording() { return false; }
 
-		/// <summary>The device pulls, for each streamed sound on a real channel, the data of the elapsed time.</summary>
+		/// <summary>
+		/// The device pulls, for each streamed sound on a real channel, the data of the elapsed time;
+		/// a sound that neither loops nor streams has played and ends.
+		/// </summary>
 		internal void Update( float delta )
 		{
 			foreach( VirtualChannel channel in ActiveVirtual2DChannels.Concat( ActiveVirtual3DChannels ).ToArray() )
 			{
 				Sound sound = channel.CurrentSound;
+				if( ( sound.Mode & SoundMode.Loop ) == 0 && sound.ReadCallback == null )
+					channel.Stop();
 				if( channel.CurrentRealChannel == null || sound.ReadCallback == null )
 					continue;
 				int length = Math.Min( sound.BufferSize, (int)( sound.Frequency * delta ) * sound.Channels * 2 );

@@ -16,7 +16,13 @@ namespace GameCode.Tests
 {
 	public class SoundDemoTests
 	{
-		public SoundDemoTests() { MapHost.SoundDemo(); }
+		public SoundDemoTests()
+		{
+			//sounds left playing by other maps' tests
+			foreach( VirtualChannel channel in SoundWorld.Instance.ActiveVirtual2DChannels.Concat( SoundWorld.Instance.ActiveVirtual3DChannels ).ToArray() )
+				channel.Stop();
+			MapHost.SoundDemo();
+		}
 
 		static EControl Control( string objectName, string controlName )
 		{

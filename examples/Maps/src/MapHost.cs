@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Engine.EntitySystem;
 using Engine.MapSystem;
 using Engine.MathEx;
+using Engine.PhysicsSystem;
 using GameEntities;
 
 namespace Maps
@@ -73,6 +74,42 @@ namespace Maps
 				Create<GameGuiObject>( "UISystemDemoVideoPlacard", "Placard_VideoBox", new Vec3( 0, 5, 2 ) ) );
 			new Maps_UISystemDemo_LogicSystem_LogicSystemScripts.Terminal_EditBox(
 				Create<GameGuiObject>( "UISystemDemoEditBoxTerminal", "Terminal_EditBox", new Vec3( 0, -5, 1 ) ) );
+			PostCreateAll();
+		}
+	
+		public static void RagdollDemo()
+		{
+			CreateMap();
+			new Maps_RagdollDemo_LogicSystem_LogicSystemScripts.Terminal_0(
+				Create<GameGuiObject>( "RagdollDemoTerminal", "Terminal_0", new Vec3( 0, -5, 1 ) ) );
+			Create<SpawnPoint>( "SpawnPoint", "SpawnPoint_Ragdoll", new Vec3( 5, 0, 1 ) );
+			Create<SpawnPoint>( "SpawnPoint", "SpawnPoint_Character", new Vec3( 5, 5, 1 ) );
+			PostCreateAll();
+		}
+
+		/// <summary>The terrain's body: static ground whose top is at height 0 (not a map object).</summary>
+		static void Ground()
+		{
+			Body ground = PhysicsWorld.Instance.CreateBody();
+			ground.Static = true;
+			ground.CreateBoxShape().Dimensions = new Vec3( 200, 200, 1 );
+			ground.Position = new Vec3( 0, 0, -.5f );
+			ground.PushedToWorld = true;
+		}
+
+		public static void SkirmishDemo()
+		{
+			CreateMap();
+			Ground();
+			PlayerIntellect player = (PlayerIntellect)Entities.Instance.Create( "PlayerIntellect", World.Instance );
+			player.Faction = (FactionType)EntityTypes.Instance.GetByName( "GoodFaction" );
+			player.PostCreate();
+			Create<MapCamera>( "MapCamera", "MapCamera_Side", new Vec3( 0, 0, 40 ) ).Rotation = new Angles( 0, 90, 0 ).ToQuat();
+			MapCamera perspective = Create<MapCamera>( "MapCamera", "MapCamera_Perspective", new Vec3( -40, 0, 30 ) );
+			perspective.Rotation = new Angles( 0, 30, 0 ).ToQuat();
+			perspective.Fov = 60;
+			new Maps_SkirmishDemo_LogicSystem_LogicSystemScripts.Terminal_0(
+				Create<GameGuiObject>( "SkirmishDemoTerminal", "Terminal_0", new Vec3( 0, -30, 2 ) ) );
 			PostCreateAll();
 		}
 	}

@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
+using Engine;
 using Engine.EntitySystem;
+using Engine.MapSystem;
 using Engine.UISystem;
 using GameEntities;
 
@@ -12,6 +15,8 @@ namespace Maps
 		{
 			return ( (GameGuiObject)Entities.Instance.GetByName( objectName ) ).MainControl.Controls[ controlName ];
 		}
+
+		static void Click( string objectName, string controlName ) { ( (EButton)Control( objectName, controlName ) ).PerformClick(); }
 
 		static void Main( string[] args )
 		{
@@ -28,6 +33,24 @@ namespace Maps
 				( (EButton)Control( "Placard_VideoBox", "Play" ) ).PerformClick();
 				Control( "Terminal_EditBox", "EditBox" ).Text = "Hello from the host";
 				break;
+			case "RagdollDemo":
+				MapHost.RagdollDemo();
+				Click( "Terminal_0", "CreateRagdoll" );
+				Click( "Terminal_0", "CreateRagdoll" );
+				Click( "Terminal_0", "CreateCharacter" );
+				break;
+			case "SkirmishDemo":
+				MapHost.SkirmishDemo();
+				Click( "Terminal_0", "OurUnitsZombie" );
+				Click( "Terminal_0", "EnemyUnitsBug" );
+				EngineApp.Instance.RenderScene();
+				//select our units with a rectangle over the whole view, then a right click on an enemy
+				var terminal = (Maps_SkirmishDemo_LogicSystem_LogicSystemScripts.Terminal_0)Entities.Instance.GetByName( "Terminal_0" ).LogicObject;
+				terminal.cameraClientControl.DoMouseDown( EMouseButtons.Left, new Engine.MathEx.Vec2( 0, 0 ) );
+				terminal.cameraClientControl.DoMouseUp( EMouseButtons.Left, new Engine.MathEx.Vec2( 1, 1 ) );
+				MapObject enemy = Map.Instance.Children.OfType<Unit>().First( u => u.Type.Name == "Bug" );
+				terminal.cameraClientControl.DoMouseDown( EMouseButtons.Right, terminal.camera.ProjectToScreenCoordinates( enemy.Position ) );
+				break;
 			default:
 				Console.WriteLine( "Unknown map: " + map );
 				return;
@@ -36,7 +59,7 @@ namespace Maps
 			for( int n = 0; n < 3; n++ )
 				EntitySystemWorld.Instance.Tick( false );
 
-			foreach( Entity entity in Engine.MapSystem.Map.Instance.Children )
+			foreach( Entity entity in Map.Instance.Children )
 			{
 				GameGuiObject gui = entity as GameGuiObject;
 				if( gui != null )
@@ -44,6 +67,13 @@ namespace Maps
 					Console.WriteLine( "== " + gui.Name );
 					Print( gui.MainControl, "" );
 				}
+			}
+			Console.WriteLine( "== Map objects" );
+			foreach( MapObject obj in Map.Instance.Children.OfType<MapObject>().Where( o => !( o is GameGuiObject ) ) )
+			{
+				GameCharacterAI ai = obj is Unit ? ( (Unit)obj ).Intellect as GameCharacterAI : null;
+				Console.WriteLine( "{0} {1} at {2}{3}", obj.Type.Name, obj.Name, obj.Position,
+					ai != null && ai.TaskAttack != null ? ", attacks the " + ai.TaskAttack.Type.Name + " at " + ai.TaskAttack.Position : "" );
 			}
 		}
 
