@@ -3,6 +3,7 @@ using Engine.EntitySystem;
 using Engine.MapSystem;
 using Engine.MathEx;
 using Engine.PhysicsSystem;
+using Engine.UISystem;
 using GameEntities;
 
 namespace Maps
@@ -15,6 +16,7 @@ namespace Maps
 	{
 		public static Map CreateMap()
 		{
+			ScreenControlManager.Instance.Controls.Clear();
 			EntitySystemWorld.Instance.WorldCreate( WorldSimulationType.Realtime, (WorldType)EntityTypes.Instance.GetByName( "World" ) );
 			Map map = (Map)Entities.Instance.Create( "Map", World.Instance );
 			map.PostCreate();
