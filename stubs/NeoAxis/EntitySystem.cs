@@ -83,7 +83,7 @@ namespace Engine.EntitySystem
 				Tick( this );
 		}
 
-		/// <summary>Marks the entity deleted; the world deletes it at the end of its tick.</summary>
+		/// <summary>Marks the entity deleted; the world deletes it at its next tick.</summary>
 		internal void SetShouldDelete()
 		{
 			IsSetDeleted = true;
@@ -293,15 +293,15 @@ namespace Engine.EntitySystem
 			return true;
 		}
 
-		/// <summary>One world tick: the sound device pulls its streams, every created entity ticks, those marked deleted go.</summary>
+		/// <summary>One world tick: entities marked deleted go, the sound device pulls its streams, every created entity ticks.</summary>
 		public void Tick( bool b )
 		{
-			SoundWorld.Instance.Update( tickDelta );
-			foreach( Entity entity in Entities.Instance.live.ToArray() )
-				entity.DoTick();
 			foreach( Entity entity in deleteQueue.ToArray() )
 				entity.SetDeleted();
 			deleteQueue.Clear();
+			SoundWorld.Instance.Update( tickDelta );
+			foreach( Entity entity in Entities.Instance.live.ToArray() )
+				entity.DoTick();
 		}
 
 		public void ResetExecutedTime() { }

@@ -21,6 +21,7 @@ namespace Maps
 		static void Main( string[] args )
 		{
 			string map = args.Length != 0 ? args[ 0 ] : "SoundDemo";
+			int ticks = 3;
 			switch( map )
 			{
 			case "SoundDemo":
@@ -51,12 +52,39 @@ namespace Maps
 				MapObject enemy = Map.Instance.Children.OfType<Unit>().First( u => u.Type.Name == "Bug" );
 				terminal.cameraClientControl.DoMouseDown( EMouseButtons.Right, terminal.camera.ProjectToScreenCoordinates( enemy.Position ) );
 				break;
+			case "TPSArcadeDemo":
+				MapHost.TPSArcadeDemo();
+				foreach( string region in new[] { "Region_Hammer", "Region_RabbitHead", "Region_Battle" } )
+					( (Region)Entities.Instance.GetByName( region ) ).DoObjectIn( (MapObject)Entities.Instance.GetByName( "Player" ) );
+				( (Maps_TPSArcadeDemo_LogicSystem_LogicSystemScripts.Region_RabbitHead)Entities.Instance.GetByName( "Region_RabbitHead" ).LogicObject ).AddPostEffects();
+				foreach( var call in MapHost.DesignerCalls )
+					Console.WriteLine( "{0} received {1}", call.Key, string.Join( ", ", call.Value.Select( o => o.GetType().Name ) ) );
+				foreach( string compositor in new[] { "Glass", "MotionBlur" } )
+					Console.WriteLine( "{0} enabled: {1}", compositor,
+						Engine.Renderer.RendererWorld.Instance.DefaultViewport.GetCompositorInstance( compositor ).Enabled );
+				Console.WriteLine( "Player's contusion motion blur: " + ( (PlayerCharacter)PlayerIntellect.Instance.ControlledObject ).AllowContusionMotionBlur );
+				break;
+			case "TurretDemo":
+				MapHost.TurretDemo();
+				EntitySystemWorld.Instance.Tick( false );
+				( (Dynamic)Entities.Instance.GetByName( "Placard_Game" ) ).DoDamage( null, new Engine.MathEx.Vec3(), 10 );
+				for( ticks = 0; ticks < 12 * 30; ticks++ )
+				{
+					EntitySystemWorld.Instance.Tick( false );
+					EngineApp.Instance.RenderScene();
+					foreach( string text in EngineApp.Instance.ScreenGuiRenderer.Texts )
+						if( ticks % 30 == 0 )
+							Console.WriteLine( "Screen at {0} s: {1}", ticks / 30, text );
+				}
+				Console.WriteLine( "Sounds: " + string.Join( ", ", ScreenControlManager.Instance.PlayedSounds ) );
+				ticks = 0;
+				break;
 			default:
 				Console.WriteLine( "Unknown map: " + map );
 				return;
 			}
 
-			for( int n = 0; n < 3; n++ )
+			for( int n = 0; n < ticks; n++ )
 				EntitySystemWorld.Instance.Tick( false );
 
 			foreach( Entity entity in Map.Instance.Children )
