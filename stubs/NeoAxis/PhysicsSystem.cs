@@ -174,8 +174,13 @@ namespace Engine.PhysicsSystem
 		public float BreakMaxTorque { get { return breakMaxTorque; } set { breakMaxTorque = value; OnSetBreakProperties(); } }
 		public bool Broken { get { return broken; } set { broken = value; OnSetBroken(); } }
 
-		/// <summary>Host: asks the library whether the joint broke.</summary>
-		public bool UpdateBreakState() { return broken = OnUpdateBreakState(); }
+		/// <summary>Host: asks the library whether the joint broke; a broken joint is set broken.</summary>
+		public bool UpdateBreakState()
+		{
+			if( !broken && OnUpdateBreakState() )
+				Broken = true;
+			return broken;
+		}
 
 		public abstract bool IsStability();
 		protected abstract void OnSetBroken();
@@ -235,6 +240,8 @@ namespace Engine.PhysicsSystem
 
 		public static PhysicsWorld Instance { get; private set; }
 		public bool EnableCollisionEvents { get; set; }
+		/// <summary>The bodies pushed to the world.</summary>
+		public Body[] Bodies { get { return bodies.ToArray(); } }
 
 		/// <summary>Creates a body of this world's kind.</summary>
 		public virtual Body CreateBody() { return new Body(); }

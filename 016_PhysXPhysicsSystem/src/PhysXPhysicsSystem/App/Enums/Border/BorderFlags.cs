@@ -5,6 +5,7 @@ namespace App.Enums.Border
 	[Flags]
 	internal enum BorderFlags
 	{
+		None = 0,
 		Thin = 1
 	}
 }

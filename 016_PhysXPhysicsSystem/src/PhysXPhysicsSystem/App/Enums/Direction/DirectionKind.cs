@@ -4,6 +4,7 @@ namespace App.Enums.Direction
 	{
 		Neutral,
 		Forward,
-		Backward
+		Backward,
+		JointBroken = 2
 	}
 }
