@@ -34,10 +34,9 @@ namespace Engine.Renderer
 		public float FarClipDistance { get; set; }
 		public float AspectRatio { get; set; }
 		public DebugGeometry DebugGeometry { get; private set; }
-		public bool IsDisposed { get; private set; }
 
 		public void LookAt( Vec3 target ) { Direction = target - Position; }
-		public void Dispose() { IsDisposed = true; }
+		public void Dispose() { }
 
 		Vec3 Right { get { return Vec3.Cross( direction, FixedUp ).GetNormalize(); } }
 		Vec3 Up { get { return Vec3.Cross( Right, direction ); } }
@@ -103,13 +102,11 @@ namespace Engine.Renderer
 	{
 		List<CompositorInstance> compositors = new List<CompositorInstance>();
 
-		internal Viewport( Camera camera ) { Camera = camera; MaterialScheme = "Default"; ShadowsEnabled = true; }
+		internal Viewport() { MaterialScheme = "Default"; ShadowsEnabled = true; }
 
-		public Camera Camera { get; private set; }
 		public bool ShadowsEnabled { get; set; }
 		public string MaterialScheme { get; set; }
-		public bool IsDisposed { get; private set; }
-		public void Dispose() { IsDisposed = true; }
+		public void Dispose() { }
 
 		public CompositorInstance GetCompositorInstance( string name ) { return compositors.Find( c => c.Name == name ); }
 
@@ -149,16 +146,14 @@ namespace Engine.Renderer
 
 	public class Font
 	{
-		internal Font( string name, float height ) { Name = name; Height = height; }
-		public string Name { get; private set; }
-		public float Height { get; private set; }
+		internal Font() { }
 	}
 
 	public class FontManager
 	{
 		static readonly FontManager instance = new FontManager();
 		public static FontManager Instance { get { return instance; } }
-		public Font LoadFont( string name, float height ) { return new Font( name, height ); }
+		public Font LoadFont( string name, float height ) { return new Font(); }
 	}
 
 	public class RendererWorld
@@ -168,7 +163,7 @@ namespace Engine.Renderer
 		RendererWorld()
 		{
 			DefaultCamera = new Camera();
-			DefaultViewport = new Viewport( DefaultCamera );
+			DefaultViewport = new Viewport();
 		}
 
 		public static RendererWorld Instance { get { return instance; } }
@@ -188,29 +183,24 @@ namespace Engine.Renderer
 		public enum Type { Type2D }
 		public enum Usage { RenderTarget }
 
-		internal Texture( string name, Vec2i size ) { Name = name; Size = size; }
+		internal Texture( Vec2i size ) { Size = size; }
 
-		public string Name { get; private set; }
 		public Vec2i Size { get; private set; }
-		public bool IsDisposed { get; private set; }
-		public HardwarePixelBuffer GetBuffer() { return new HardwarePixelBuffer( this ); }
-		public void Dispose() { IsDisposed = true; }
+		public HardwarePixelBuffer GetBuffer() { return new HardwarePixelBuffer(); }
+		public void Dispose() { }
 	}
 
 	public class HardwarePixelBuffer
 	{
-		Texture texture;
-		internal HardwarePixelBuffer( Texture texture ) { this.texture = texture; }
-		public RenderTexture GetRenderTarget() { return new RenderTexture( texture ); }
+		internal HardwarePixelBuffer() { }
+		public RenderTexture GetRenderTarget() { return new RenderTexture(); }
 	}
 
 	public class RenderTexture
 	{
-		internal RenderTexture( Texture texture ) { Texture = texture; }
-		public Texture Texture { get; private set; }
-		public Viewport Viewport { get; private set; }
+		internal RenderTexture() { }
 		public bool AutoUpdate { get; set; }
-		public Viewport AddViewport( Camera camera ) { return Viewport = new Viewport( camera ); }
+		public Viewport AddViewport( Camera camera ) { return new Viewport(); }
 	}
 
 	public class TextureManager
@@ -223,7 +213,7 @@ namespace Engine.Renderer
 
 		public Texture Create( string name, Texture.Type type, Vec2i size, int depth, int numMipmaps, PixelFormat format, Texture.Usage usage )
 		{
-			return new Texture( name, size );
+			return new Texture( size );
 		}
 	}
 }
