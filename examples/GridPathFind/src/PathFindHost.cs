@@ -3,6 +3,7 @@ using Engine.EntitySystem;
 using Engine.MapSystem;
 using Engine.MathEx;
 using Engine.PhysicsSystem;
+using Engine.UISystem;
 
 namespace GridPathFind
 {
@@ -30,6 +31,7 @@ namespace GridPathFind
 
 		public static GridPathFindSystem Create()
 		{
+			ScreenControlManager.Instance.Controls.Clear();
 			EntitySystemWorld.Instance.WorldCreate( WorldSimulationType.Realtime, (WorldType)EntityTypes.Instance.GetByName( "World" ) );
 			Map map = (Map)Entities.Instance.Create( "Map", World.Instance );
 			map.InitialCollisionBounds = new Bounds( new Vec3( 0, 0, -1 ), new Vec3( 20, 20, 10 ) );
