@@ -219,9 +219,9 @@ namespace Engine.MathEx
 
 	public struct ColorValue
 	{
-		public float Red, Green, Blue, Alpha;
+		float red, green, blue, alpha;
 		public ColorValue( float red, float green, float blue ) : this( red, green, blue, 1 ) { }
-		public ColorValue( float red, float green, float blue, float alpha ) { Red = red; Green = green; Blue = blue; Alpha = alpha; }
+		public ColorValue( float red, float green, float blue, float alpha ) { this.red = red; this.green = green; this.blue = blue; this.alpha = alpha; }
 	}
 
 	public struct Degree

@@ -26,7 +26,7 @@ namespace Engine.PhysicsSystem
 			DynamicFriction = 1;
 		}
 
-		public Body Body { get; private set; }
+		internal Body Body { get; private set; }
 		public int BodyIndex { get; private set; }
 		/// <summary>Position and rotation relative to the body.</summary>
 		public Vec3 Position { get; set; }

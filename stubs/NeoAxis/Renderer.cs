@@ -79,17 +79,16 @@ namespace Engine.Renderer
 	public class DebugGeometry
 	{
 		public readonly List<Vec3[]> Lines = new List<Vec3[]>();
-		public readonly List<Vec3[]> Arrows = new List<Vec3[]>();
 		public readonly List<int> VertexIndexBufferSizes = new List<int>();
 		public ColorValue Color { get; set; }
 
 		public void AddLine( Vec3 start, Vec3 end ) { Lines.Add( new[] { start, end } ); }
-		public void AddArrow( Vec3 from, Vec3 to ) { Arrows.Add( new[] { from, to } ); }
+		public void AddArrow( Vec3 from, Vec3 to ) { }
 		public void AddVertexIndexBuffer( IList<Vec3> vertices, IList<int> indices, Mat4 transform, bool wireframe, bool depthTest, bool depthWrite )
 		{
 			VertexIndexBufferSizes.Add( indices.Count );
 		}
-		internal void Clear() { Lines.Clear(); Arrows.Clear(); VertexIndexBufferSizes.Clear(); }
+		internal void Clear() { Lines.Clear(); VertexIndexBufferSizes.Clear(); }
 	}
 
 	public class CompositorInstance
