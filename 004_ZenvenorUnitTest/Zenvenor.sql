@@ -5,6 +5,7 @@ CREATE USER IF NOT EXISTS 'zenvenor'@'127.0.0.1' IDENTIFIED BY 'zenvenor';
 GRANT ALL PRIVILEGES ON Zenvenor.* TO 'zenvenor'@'localhost';
 GRANT ALL PRIVILEGES ON Zenvenor.* TO 'zenvenor'@'127.0.0.1';
 USE Zenvenor;
-CREATE TABLE IF NOT EXISTS `personnagehumain` (`login` VARCHAR(255), `password` VARCHAR(255), `privilege` INT NOT NULL DEFAULT 0) COMMENT = 'Personnage humain';
+-- Table telle que CoherenceEngine la crée depuis Packets.xml
+CREATE TABLE IF NOT EXISTS `personnagehumain` (`login` VARCHAR(255), `password` VARCHAR(255), `privilege` INT) COMMENT = 'Personnage humain';
 INSERT INTO personnagehumain (login, password)
   SELECT 'Toto', 'Tata' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM personnagehumain WHERE login = 'Toto' AND password = 'Tata');

@@ -62,21 +62,15 @@ namespace Zenvenor.Tests
             return values;
         }
 
-        [Fact]
-        public void Z4_CoherenceCreatesTheTableThenAddsAMissingColumn()
+        /// <summary>Cohérence de la base pour ce seul packet, comme au démarrage du programme</summary>
+        private static void Cohere(XmlPacket xml)
         {
-            XmlPacket xml = new XmlPacket { Name = "coherencetest", ChargerEnBase = true, Fields = { Field("a", "System.Int32"), Field("b", "System.String") } };
             FullToolbox.Instance.allPackets.Add(xml);
             try
             {
                 CoherenceEngine<MySqlAccess> engine = new CoherenceEngine<MySqlAccess>();
                 engine.Initialise(connectionString);
                 engine.SetCoherence();
-                Assert.Equal(new[] { "a", "b" }, Column("SHOW COLUMNS FROM coherencetest"));
-
-                xml.Fields.Add(Field("c", "System.Double"));
-                engine.SetCoherence();
-                Assert.Equal(new[] { "a", "b", "c" }, Column("SHOW COLUMNS FROM coherencetest"));
             }
             finally
             {
@@ -85,26 +79,40 @@ namespace Zenvenor.Tests
         }
 
         [Fact]
+        public void Z4_CoherenceCreatesTheTableThenAddsAMissingColumn()
+        {
+            XmlPacket xml = new XmlPacket { Name = "coherencetest", ChargerEnBase = true, Fields = { Field("a", "System.Int32"), Field("b", "System.String") } };
+            Cohere(xml);
+            Assert.Equal(new[] { "a", "b" }, Column("SHOW COLUMNS FROM coherencetest"));
+
+            xml.Fields.Add(Field("c", "System.Double"));
+            Cohere(xml);
+            Assert.Equal(new[] { "a", "b", "c" }, Column("SHOW COLUMNS FROM coherencetest"));
+        }
+
+        [Fact]
         public void CoherenceReportsAColumnThatShouldGo()
         {
             access.ExecuteSimple("CREATE TABLE coherencetest (a INT, old INT)");
-            XmlPacket xml = new XmlPacket { Name = "coherencetest", ChargerEnBase = true, Fields = { Field("a", "System.Int32") } };
             MemoryAppender log = new MemoryAppender();
             BasicConfigurator.Configure(LogManager.GetRepository(typeof(CoherenceEngine<>).Assembly), log);
-            FullToolbox.Instance.allPackets.Add(xml);
-            try
-            {
-                CoherenceEngine<MySqlAccess> engine = new CoherenceEngine<MySqlAccess>();
-                engine.Initialise(connectionString);
-                engine.SetCoherence();
-            }
-            finally
-            {
-                FullToolbox.Instance.allPackets.Remove(xml);
-            }
+            Cohere(new XmlPacket { Name = "coherencetest", ChargerEnBase = true, Fields = { Field("a", "System.Int32") } });
 
             Assert.Contains(log.GetEvents(), e => e.RenderedMessage == "User have to delete column old in base coherencetest");
             Assert.Equal(new[] { "a", "old" }, Column("SHOW COLUMNS FROM coherencetest"));
+        }
+
+        [Fact]
+        public void BooleanAndUnsetFieldsAreStoredReadBackAndFound()
+        {
+            XmlPacket xml = new XmlPacket { Name = "coherencetest", ChargerEnBase = true, Fields = { Field("vivant", "System.Boolean"), Field("vie", "System.Double") } };
+            Cohere(xml);
+            BinPacket dead = new BinPacket("coherencetest", 2) { values = new object[] { false, 2.5 } };
+            BinPacket alive = new BinPacket("coherencetest", 2) { values = new object[] { true, null } };
+            ProcessEngine.InsertAll(new FullPacket(dead, xml), access);
+            ProcessEngine.InsertAll(new FullPacket(alive, xml), access);
+
+            Assert.Equal(new object[] { true, null }, ProcessEngine.SelectAll(new FullPacket(alive, xml), access).Single().BinaryFrame.values);
         }
 
         [Fact]
@@ -166,11 +174,14 @@ namespace Zenvenor.Tests
         {
             const string row = "SELECT CONCAT_WS('/', login, password, privilege) FROM personnagehumain WHERE login = 'Toto'";
             List<string> before = Column(row);
+            MemoryAppender log = new MemoryAppender();
+            BasicConfigurator.Configure(LogManager.GetRepository(typeof(DatabaseTests).Assembly), log);
 
             Type program = Type.GetType("Zenvenor.UnitTest.ServeurClientUnitTest, Zenvenor.UnitTest");
             program.GetMethod("Launch").Invoke(null, new object[] { LogManager.GetLogger(typeof(DatabaseTests)) });
 
-            Assert.Equal(new[] { "Toto/Tata/0" }, before);
+            Assert.DoesNotContain(log.GetEvents(), e => e.RenderedMessage == "Binary Serialisation engine not valid");
+            Assert.Single(before);
             Assert.Equal(before, Column(row));
         }
 

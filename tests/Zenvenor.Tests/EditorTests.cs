@@ -6,9 +6,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using Zenvenor.Editor;
 using Zenvenor.Mediator.Toolbox;
 using Zenvenor.Mediator.XmlClasses;
-using Zenvenor.PacketEditor;
 using Zenvenor.StateEditor;
 using Zenvenor.StateEditor.FormOption;
 
@@ -21,6 +21,7 @@ namespace Zenvenor.Tests
         private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         private readonly string packetsXml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Packets.xml");
         private readonly List<Form> forms = new List<Form>();
+        private string datas;
 
         public EditorTests()
         {
@@ -32,6 +33,24 @@ namespace Zenvenor.Tests
         {
             forms.ForEach(f => f.Dispose());
             Directory.Delete(dir, true);
+            if (datas != null)
+                Directory.Delete(datas, true);
+        }
+
+        /// <summary>La fenêtre telle que Program.Main la crée ; la première fois, le dossier datas/ voisin de celui du programme ne tient que le Packets.xml livré</summary>
+        private FormMain ShowMain()
+        {
+            if (datas == null)
+            {
+                datas = Directory.CreateDirectory(Path.Combine(Directory.GetParent(Application.StartupPath).FullName, "datas")).FullName;
+                File.Delete(Path.Combine(datas, "States.xml"));
+                File.Copy(packetsXml, Path.Combine(datas, "Packets.xml"), true);
+            }
+            FormMain main = new FormMain();
+            main.Show();
+            Application.DoEvents();
+            forms.Add(main);
+            return main;
         }
 
         private T Show<T>(T control) where T : Control
@@ -69,9 +88,8 @@ namespace Zenvenor.Tests
             timer.Start();
         }
 
-        private UserControlStateEditor EditorWithLinkedStates()
+        private UserControlStateEditor EditorWithLinkedStates(UserControlStateEditor editor)
         {
-            UserControlStateEditor editor = Show(new UserControlStateEditor());
             Assert.Empty(editor.Controls.OfType<BulleTexte>());
             Find<Button>(editor, "buttonAdd").PerformClick();
             Find<Button>(editor, "buttonAdd").PerformClick();
@@ -94,11 +112,13 @@ namespace Zenvenor.Tests
         }
 
         [Fact]
-        public void Z7_LinkedStatesAreSavedReloadedAndExported()
+        public void Z7_LinkedStatesAreSavedOnTabChangeReloadedAndExported()
         {
-            EditorWithLinkedStates().SaveState(null, null);
+            FormMain main = ShowMain();
+            EditorWithLinkedStates(Find<UserControlStateEditor>(main, "userControlState"));
+            Find<TabControl>(main, "tabControlMainForm").SelectedIndex = 1;
 
-            UserControlStateEditor reloaded = Show(new UserControlStateEditor());
+            UserControlStateEditor reloaded = Find<UserControlStateEditor>(ShowMain(), "userControlState");
             Assert.Equal(new[] { "Login", "Play" }, reloaded.Controls.OfType<BulleTexte>().Select(b => b.Modele.Texte).OrderBy(t => t));
             LinkRepresentation link = reloaded.Controls.OfType<LinkRepresentation>().Single();
             Assert.Equal(new[] { "Login", "Play", "personnagehumain" }, new[] { link.Modele.NamePere, link.Modele.NameFils }.Concat(link.Modele.AllPacketAdmited));
@@ -118,7 +138,7 @@ namespace Zenvenor.Tests
         [Fact]
         public void LinkOfARemovedStateDisappearsOnTheNextPaint()
         {
-            UserControlStateEditor editor = EditorWithLinkedStates();
+            UserControlStateEditor editor = EditorWithLinkedStates(Show(new UserControlStateEditor()));
             Assert.Single(editor.Controls.OfType<LinkRepresentation>());
 
             Call(editor.Controls.OfType<BulleTexte>().First(), "Mouse_Click");
@@ -130,20 +150,20 @@ namespace Zenvenor.Tests
         }
 
         [Fact]
-        public void Z8_PacketEditorShowsAndSavesThePackets()
+        public void Z8_PacketEditorShowsThePacketsAndSavesThemOnClosing()
         {
-            UserControlPacketEditor.XMLFilePathPacket = Path.Combine(dir, UserControlPacketEditor.XMLFileNamePacket);
-            File.Copy(packetsXml, UserControlPacketEditor.XMLFilePathPacket);
-            UserControlPacketEditor editor = Show(new UserControlPacketEditor());
+            FormMain main = ShowMain();
+            Find<TabControl>(main, "tabControlMainForm").SelectedIndex = 1;
+            Application.DoEvents();
 
-            PropertyGrid grid = editor.Controls.OfType<PropertyGrid>().Single();
+            PropertyGrid grid = Find<PropertyGrid>(main, "propertyGridPackets");
             PropertyDescriptor packets = TypeDescriptor.GetProperties(grid.SelectedObject)["Packets"];
             XmlPacket packet = ((IList<XmlPacket>)packets.GetValue(grid.SelectedObject)).Single();
             Assert.Equal(new[] { "login", "password", "privilege" }, packet.Fields.Select(f => f.Name));
             packet.Fields[2].Name = "rights";
-            editor.SaveState(null, null);
+            main.Close();
 
-            Assert.Equal("rights", XMLToolbox.XmlListPacketLoading(UserControlPacketEditor.XMLFilePathPacket).Single().Fields[2].Name);
+            Assert.Equal("rights", XMLToolbox.XmlListPacketLoading(Path.Combine(datas, "Packets.xml")).Single().Fields[2].Name);
         }
     }
 }

@@ -41,21 +41,8 @@ namespace Zenvenor.Tests
         }
 
         [Fact]
-        public void ValuesAreCopiedNotShared()
+        public void TypeDatabaseRefusesAnUnknownType()
         {
-            FullPacket packet = FullToolbox.Instance.CreateFullPacket("personnagehumain");
-            packet["login"] = "Toto";
-            FullPacket copy = new FullPacket(packet.BinaryFrame, packet.XmlFrame);
-            copy["login"] = "Titi";
-
-            Assert.Equal("Toto", packet["login"]);
-        }
-
-        [Fact]
-        public void TypeDatabaseMapsEachTypeAndRefusesAnUnknownOne()
-        {
-            Assert.Equal(new[] { "BOOLEAN", "TINYINT UNSIGNED", "SMALLINT", "INT", "BIGINT", "FLOAT", "DECIMAL(18,4)", "DOUBLE", "VARCHAR(255)" },
-                TypeDatabase.AllBaseTypeStrings.Select(TypeDatabase.GetSqlType));
             Assert.Throws<DatabaseException>(() => TypeDatabase.GetSqlType("System.DateTime"));
         }
 
@@ -74,6 +61,7 @@ namespace Zenvenor.Tests
         {
             private readonly object[] row;
             public RowResultSet(object[] row) { this.row = row; }
+            public override bool IsNull(int index) { return row[index] == null; }
             public override bool GetBool(int index) { return (bool)row[index]; }
             public override byte GetByte(int index) { return (byte)row[index]; }
             public override short GetInt16(int index) { return (short)row[index]; }

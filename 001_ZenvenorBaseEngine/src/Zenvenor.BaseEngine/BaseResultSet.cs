@@ -15,6 +15,10 @@ namespace Zenvenor.BaseEngine.Interfaces
         {
             object obj = null;
 
+            // Une colonne NULL revient "non renseignée" dans le packet
+            if (IsNull(index))
+                return null;
+
             if (type == TypeDatabase.AllBaseTypeStrings[0])
                 obj = GetBool(index);
             else if (type == TypeDatabase.AllBaseTypeStrings[1])
@@ -37,6 +41,11 @@ namespace Zenvenor.BaseEngine.Interfaces
 
             return obj;
         }
+
+        /// <summary>
+        /// Retourne si le champ d'index donné est NULL
+        /// </summary>
+        public abstract bool IsNull(int index);
 
         /// <summary>
         /// Retourne le champ d'index donné en tant que booléen

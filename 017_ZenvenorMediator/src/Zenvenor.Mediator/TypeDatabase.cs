@@ -17,9 +17,12 @@ namespace Zenvenor.Mediator
             "System.Single", "System.Decimal", "System.Double", "System.String"
         };
 
+        /// <summary>
+        /// Types de colonne ; ProcessEngine écrit un booléen tel que ToString() le donne ('True' / 'False')
+        /// </summary>
         private static readonly string[] allSqlTypes =
         {
-            "BOOLEAN", "TINYINT UNSIGNED", "SMALLINT", "INT", "BIGINT",
+            "ENUM('False','True')", "TINYINT UNSIGNED", "SMALLINT", "INT", "BIGINT",
             "FLOAT", "DECIMAL(18,4)", "DOUBLE", "VARCHAR(255)"
         };
 

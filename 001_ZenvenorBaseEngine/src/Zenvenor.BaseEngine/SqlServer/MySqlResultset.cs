@@ -30,6 +30,11 @@ namespace Zenvenor.BaseEngine.SqlServer
             return sqldR.Read();
         }
 
+        public override bool IsNull(int index)
+        {
+            return sqldR.IsDBNull(index);
+        }
+
         public override bool GetBool(int index)
         {
             return sqldR.GetBoolean(index);

@@ -19,6 +19,11 @@ namespace Zenvenor.BaseEngine.SqlServer
 
         #region IBaseResultSet MEMBERS
 
+        public override bool IsNull(int index)
+        {
+            return sqldR.IsDBNull(index);
+        }
+
         public override bool GetBool(int index)
         {
             return sqldR.GetBoolean(index);
