@@ -101,7 +101,8 @@ namespace GameEntities
 	public class Character : Unit
 	{
 		public CharacterType ThisType { get { return (CharacterType)base.Type; } }
-		public Vec3 SeePosition { get { return Position + Rotation * ThisType.FPSCameraOffset; } }
+		/// <summary>The point the character looks at: ahead of its eyes, the way it faces.</summary>
+		public Vec3 SeePosition { get { return Position + Rotation * ( ThisType.FPSCameraOffset + new Vec3( 1, 0, 0 ) ); } }
 
 		public void SetTurnToPosition( Vec3 pos )
 		{

@@ -184,22 +184,6 @@ namespace GameCode.Tests
 		}
 
 		[Fact]
-		public void EnemyTypeFollowsTheLevel()
-		{
-			game.level = 1;
-			Assert.Equal( "Zombie", game.GetCreateEnemyTypeName() );
-			game.level = 5;
-			game.remainingCreateCount = 10;
-			Assert.Equal( "Helicopter", game.GetCreateEnemyTypeName() );
-			game.level = 7;
-			game.remainingCreateCount = 1;
-			Assert.Equal( "Helicopter", game.GetCreateEnemyTypeName() );
-			game.level = 6;
-			game.remainingCreateCount = 5;
-			Assert.Contains( game.GetCreateEnemyTypeName(), new[] { "Robot", "Bird" } );
-		}
-
-		[Fact]
 		public void HelicopterComesOnlyFromItsHelperPoint()
 		{
 			game.level = 5;

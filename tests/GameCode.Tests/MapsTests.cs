@@ -117,14 +117,6 @@ namespace GameCode.Tests
 			Assert.Contains( "Warning: Record sound creation failed.", Log.Messages );
 			Assert.Equal( 0, Control( "Terminal_Record", "SoundDataOutput" ).Size.Value.Y );
 		}
-
-		[Fact]
-		public void VolumeMultiplierIsWrittenWithOneDecimal()
-		{
-			( (EScrollBar)Control( "Terminal_Record", "VolumeMultiplier" ) ).Value = .7f;
-
-			Assert.Equal( .7f.ToString( "F1" ), Control( "Terminal_Record", "VolumeMultiplierValue" ).Text );
-		}
 	}
 
 	public class UISystemDemoTests

@@ -159,7 +159,7 @@ namespace GameCode.Tests
 		}
 
 		[Fact]
-		public void SideAndPerspectiveCamerasFollowTheirMapCameras()
+		public void SidePerspectiveAndUnitCamerasFollowTheirMapCamerasAndTheUnit()
 		{
 			Render();
 			MapCamera side = (MapCamera)Entities.Instance.GetByName( "MapCamera_Side" );
@@ -171,6 +171,11 @@ namespace GameCode.Tests
 			MapCamera perspective = (MapCamera)Entities.Instance.GetByName( "MapCamera_Perspective" );
 			Assert.Equal( perspective.Position, terminal.camera.Position );
 			Assert.Equal( perspective.Fov, terminal.camera.Fov );
+
+			Click( "OurUnitsRobot" );
+			( (EComboBox)Control( "Cameras" ) ).SelectedIndex = 2;
+			Render();
+			Assert.True( terminal.camera.Direction.Equals( new Vec3( -1, 0, 0 ), 1e-5f ) );
 		}
 
 		[Fact]

@@ -21,7 +21,7 @@ namespace MMORPGClient.Example
 				ClientHost.Frame( app );
 				Print( "Login" );
 			}
-			if( args.Length >= 3 )
+			if( args.Length >= 3 && ClientHost.Screen( "MMORPGSelection" ) != null )
 			{
 				( (EButton)ClientHost.Screen( "MMORPGSelection" ).Controls[ args[ 2 ] + "Button" ] ).PerformClick();
 				ClientHost.Frame( app );

@@ -180,7 +180,7 @@ namespace Zenvenor.MMORPGClient
 			return true;
 		}
 
-		private void DeleteAllGameWindows()
+		internal void DeleteAllGameWindows()
 		{
 			bool doAgain;
 			do

@@ -1,7 +1,6 @@
 using Engine;
 using Engine.UISystem;
 using GameEntities;
-using Game;
 
 namespace Zenvenor.MMORPGClient
 {
@@ -35,9 +34,7 @@ namespace Zenvenor.MMORPGClient
 					onScreen |= control.GetType() == gameWindow.GetType();
 				if ( !onScreen )
 				{
-					foreach ( EControl control in ScreenControlManager.Instance.Controls )
-						if ( control is GameWindow )
-							ScreenControlManager.Instance.Controls.Remove( control );
+					SetupProvider.Singleton.DeleteAllGameWindows();
 					ScreenControlManager.Instance.Controls.Add( gameWindow );
 				}
 
