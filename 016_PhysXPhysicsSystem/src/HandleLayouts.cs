@@ -95,9 +95,6 @@ namespace PlaneShapeInterop
 {
 	struct PlaneShapeDescriptor
 	{
-		public ShapeInterop.ShapeDescriptor ShapeBase;
-		public Engine.MathEx.Vec3 Normal;
-		public float Distance;
 	}
 }
 
@@ -105,8 +102,6 @@ namespace MeshShapeInterop
 {
 	struct MeshShapeDescriptor
 	{
-		public ShapeInterop.ShapeDescriptor ShapeBase;
-		public unsafe void* MeshData;
 	}
 }
 
@@ -114,9 +109,6 @@ namespace ContactPairLayouts
 {
 	struct ContactPairData
 	{
-		public unsafe void* Actor0;
-		public unsafe void* Actor1;
-		public uint Events;
 	}
 }
 
@@ -124,10 +116,6 @@ namespace RaycastLayouts
 {
 	struct RaycastHitData
 	{
-		public unsafe void* Shape;
-		public Engine.MathEx.Vec3 WorldImpact;
-		public Engine.MathEx.Vec3 WorldNormal;
-		public float Distance;
 	}
 }
 
@@ -135,8 +123,6 @@ namespace BoundsLayouts
 {
 	struct BoundsData
 	{
-		public Engine.MathEx.Vec3 Minimum;
-		public Engine.MathEx.Vec3 Maximum;
 	}
 }
 
@@ -160,8 +146,6 @@ namespace D6JointLayouts
 	struct D6JointDescriptor
 	{
 		public JointLayouts.JointDescriptor JointBase;
-		public Physics.Bodies.ConstraintData Swing;
-		public Physics.Bodies.ConstraintData Twist;
 
 		[DllImport("PhysXNativeWrapper.dll", CallingConvention = CallingConvention.Cdecl)]
 		public static extern unsafe void* NxD6JointDesc_New();
@@ -172,10 +156,6 @@ namespace JointDriveLayouts
 {
 	struct JointDriveData
 	{
-		public uint DriveType;
-		public float Spring;
-		public float Damping;
-		public float ForceLimit;
 	}
 }
 
@@ -183,9 +163,6 @@ namespace MaterialLayouts
 {
 	struct MaterialData
 	{
-		public float DynamicFriction;
-		public float StaticFriction;
-		public float Restitution;
 	}
 }
 
@@ -193,9 +170,6 @@ namespace SceneLayouts
 {
 	struct SceneDescriptor
 	{
-		public Engine.MathEx.Vec3 Gravity;
-		public uint MaxTimestepCount;
-		public float MaxTimestep;
 	}
 }
 
@@ -203,8 +177,6 @@ namespace ConvexMeshLayouts
 {
 	struct ConvexMeshData
 	{
-		public uint PointCount;
-		public unsafe void* Points;
 	}
 }
 
@@ -212,10 +184,6 @@ namespace TriangleMeshLayouts
 {
 	struct TriangleMeshData
 	{
-		public uint VertexCount;
-		public uint TriangleCount;
-		public unsafe void* Vertices;
-		public unsafe void* Triangles;
 	}
 }
 
@@ -223,8 +191,5 @@ namespace HeightFieldLayouts
 {
 	struct HeightFieldData
 	{
-		public uint RowCount;
-		public uint ColumnCount;
-		public unsafe void* Samples;
 	}
 }

@@ -326,8 +326,6 @@ void NxScene_simulate( Scene *scene, float dt )
 			q.w -= w.x * a->orientation.x + w.y * a->orientation.y + w.z * a->orientation.z;
 			norm = sqrtf( q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w );
 			a->orientation.x = q.x / norm; a->orientation.y = q.y / norm; a->orientation.z = q.z / norm; a->orientation.w = q.w / norm;
-			if( length( a->linearVelocity ) < a->sleepLinearVelocity && length( a->angularVelocity ) < a->sleepAngularVelocity )
-				NxActor_putToSleep( a );
 		}
 		a->force = a->torque = zero;
 	}

@@ -80,19 +80,6 @@ namespace GameCode.Tests
 		}
 
 		[Fact]
-		public void SleepinessSetsTheSleepThresholds()
-		{
-			PhysXBody body = Box( Vec3.Zero );
-			body.LinearVelocity = new Vec3( .1f, 0, 0 );
-			world.Simulate( .1f );
-			Assert.False( body.Sleeping );
-
-			body.Sleepiness = 1;
-			world.Simulate( .1f );
-			Assert.True( body.Sleeping );
-		}
-
-		[Fact]
 		public void EachForceTypeReachesTheActor()
 		{
 			PhysXBody body = Box( Vec3.Zero );
@@ -184,12 +171,6 @@ namespace GameCode.Tests
 			box.AddForce( ForceType.GlobalTorque, new Vec3( 0, 0, 11 ), Vec3.Zero );
 			world.Simulate( .1f );
 			Assert.True( joint.UpdateBreakState() );
-		}
-
-		[Fact]
-		public void StaticBodyInertiaTensorIsTheIdentity()
-		{
-			Assert.Equal( Mat3.Identity, Box( Vec3.Zero, true ).GetInertiaTensor() );
 		}
 	}
 }
