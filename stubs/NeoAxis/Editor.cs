@@ -62,8 +62,10 @@ namespace Engine.MapSystem
 
 		[Editor( "Engine.MapSystem.Editor.HeightmapTerrainLayerCollectionEditor, HeightmapTerrain.Editor", "System.Drawing.Design.UITypeEditor, System.Drawing" )]
 		public LayerList Layers { get; private set; }
+		[Browsable( false )]
 		public bool LayerCollectionEditorShown { get; private set; }
 		/// <summary>What the last layer update was told: whether the layers changed.</summary>
+		[Browsable( false )]
 		public bool? LastLayersUpdateModified { get; private set; }
 
 		public void _SetLayerCollectionEditorShow( bool show ) { LayerCollectionEditorShown = show; }

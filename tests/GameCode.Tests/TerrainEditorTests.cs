@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Engine.EntitySystem;
@@ -39,18 +38,13 @@ namespace GameCode.Tests
 			new HeightmapTerrainLayerCollectionEditor().EditValue( context, context, terrain.Layers );
 		}
 
-		static HeightmapTerrain.Layer NewLayer( Form form )
-		{
-			return (HeightmapTerrain.Layer)form.GetType().GetMethod( "CreateInstance", BindingFlags.Instance | BindingFlags.NonPublic )
-				.Invoke( form, new object[] { typeof( HeightmapTerrain.Layer ) } );
-		}
-
-		static DialogResult Close( Form form, DialogResult result )
+		/// <summary>Presses the collection form's own buttons, in order.</summary>
+		static DialogResult Press( Form form, params string[] buttons )
 		{
 			form.Show();
-			form.DialogResult = result;
-			form.Close();
-			return result;
+			foreach( string text in buttons )
+				form.Controls.OfType<Button>().Single( b => b.Text == text ).PerformClick();
+			return form.DialogResult;
 		}
 
 		[Fact]
@@ -70,14 +64,10 @@ namespace GameCode.Tests
 		[Fact]
 		public void NewLayersAreNamedWithTheNextFreeNumber()
 		{
-			EditLayers( form =>
-			{
-				Assert.Equal( "1", NewLayer( form ).Name );
-				terrain.Layers.Add( new HeightmapTerrain.Layer( terrain ) { Name = "1" } );
-				Assert.Equal( "2", NewLayer( form ).Name );
-				terrain.Layers.RemoveAt( 2 );
-				return Close( form, DialogResult.Cancel );
-			} );
+			EditLayers( form => Press( form, "Add", "OK" ) );
+			EditLayers( form => Press( form, "Add", "OK" ) );
+
+			Assert.Equal( new[] { "Grass", "Rock", "1", "2" }, terrain.Layers.Select( l => l.Name ) );
 		}
 
 		[Fact]
@@ -87,9 +77,8 @@ namespace GameCode.Tests
 			MapEditorInterface.Instance.MapModified = false;
 			EditLayers( form =>
 			{
-				terrain.Layers.Add( NewLayer( form ) );
 				Assert.True( terrain.LayerCollectionEditorShown );
-				return Close( form, DialogResult.OK );
+				return Press( form, "Add", "OK" );
 			} );
 
 			Assert.Equal( new[] { "Grass", "Rock", "1" }, terrain.Layers.Select( l => l.Name ) );
@@ -106,10 +95,10 @@ namespace GameCode.Tests
 			{
 				terrain.Layers[ 0 ].Name = "Sand";
 				terrain.Layers[ 0 ].BaseScale = 3;
-				return Close( form, DialogResult.Cancel );
+				return Press( form, "Add", "Cancel" );
 			} );
 
-			Assert.Equal( "Grass", terrain.Layers[ 0 ].Name );
+			Assert.Equal( new[] { "Grass", "Rock" }, terrain.Layers.Select( l => l.Name ) );
 			Assert.Equal( 10, terrain.Layers[ 0 ].BaseScale );
 			Assert.Null( terrain.LastLayersUpdateModified );
 		}

@@ -78,6 +78,7 @@ namespace Engine.MapSystem.Editor
 				layerChecksum.Add( layer );
 
 			CollectionForm form = base.CreateCollectionForm();
+			form.AcceptButton.DialogResult = DialogResult.OK;
 			form.FormClosed += new FormClosedEventHandler( OnCollectionForm_FormClosed );
 			return form;
 		}
