@@ -9,6 +9,7 @@ using Zenvenor.NetworkEngine.Abstract.Engines;
 using Zenvenor.NetworkEngine.Concrete;
 using Zenvenor.NetworkEngine.Concrete.Engines.Compression;
 using Zenvenor.NetworkEngine.Concrete.Engines.Frame;
+using Zenvenor.NetworkEngine.Concrete.Engines.Serialisation;
 
 namespace Zenvenor.Tests
 {
@@ -56,6 +57,14 @@ namespace Zenvenor.Tests
             Assert.Equal(new object[] { "Toto", "Tata", 7 }, received.BinaryFrame.values);
             first.Close();
             second.Close();
+        }
+
+        [Fact]
+        public void BinarySerialisationRebuildsNothingButPackets()
+        {
+            BinarySerialisationEngine engine = new BinarySerialisationEngine();
+
+            Assert.Null(engine.Deserialise(engine.Serialise(new Version(1, 2))));
         }
 
         [Fact]

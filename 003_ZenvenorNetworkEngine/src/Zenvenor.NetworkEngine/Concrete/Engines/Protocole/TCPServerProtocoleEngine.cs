@@ -88,6 +88,9 @@ namespace Zenvenor.NetworkEngine.Concrete.Engines.Protocole
             catch (Exception e)
             {
                 IProtocoleEngine.logger.Error("Error on accepting client : " + e.Message);
+
+                // Les clients suivants restent acceptés
+                netInformations.Socket.BeginAccept(new AsyncCallback(this.Accepted), null);
             }
         }
     }

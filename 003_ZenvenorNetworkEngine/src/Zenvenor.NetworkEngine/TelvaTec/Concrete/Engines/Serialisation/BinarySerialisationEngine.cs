@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Zenvenor.Mediator.FullClasses;
 using Zenvenor.NetworkEngine.Abstract.Engines;
@@ -32,6 +33,7 @@ namespace Zenvenor.NetworkEngine.Concrete.Engines.Serialisation
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
+                bf.Binder = new BinPacketBinder();
                 MemoryStream ms = new MemoryStream(array);
 
                 return (bf.Deserialize(ms));
@@ -41,6 +43,20 @@ namespace Zenvenor.NetworkEngine.Concrete.Engines.Serialisation
             {
                 ISerialisationEngine.logger.Error("Unable to Deserialise " + (array == null ? "null" : array.GetType().ToString()) + " ; " + e.Message);
                 return (null);
+            }
+        }
+
+        /// <summary>
+        /// Ce qui arrive du réseau ne peut construire qu'un BinPacket (ses valeurs, de types de base, s'écrivent sans type à lier)
+        /// </summary>
+        private sealed class BinPacketBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                if (typeName == typeof(BinPacket).FullName)
+                    return typeof(BinPacket);
+
+                throw new SerializationException("Type refusé : " + typeName);
             }
         }
     }
