@@ -30,7 +30,7 @@ namespace Zenvenor.Tests
         public DatabaseTests()
         {
             access.Connection(connectionString);
-            access.ExecuteSimple("DROP TABLE IF EXISTS crudtest, coherencetest");
+            access.ExecuteSimple("DROP TABLE IF EXISTS crudtest, coherencetest, CoherenceTest");
             access.ExecuteSimple("CREATE TABLE crudtest (login VARCHAR(255), password VARCHAR(255), privilege INT)");
         }
 
@@ -81,13 +81,14 @@ namespace Zenvenor.Tests
         [Fact]
         public void Z4_CoherenceCreatesTheTableThenAddsAMissingColumn()
         {
-            XmlPacket xml = new XmlPacket { Name = "coherencetest", ChargerEnBase = true, Fields = { Field("a", "System.Int32"), Field("b", "System.String") } };
+            XmlPacket xml = new XmlPacket { Name = "CoherenceTest", Description = "Packet d'essai", ChargerEnBase = true, Fields = { Field("a", "System.Int32"), Field("b", "System.String") } };
             Cohere(xml);
-            Assert.Equal(new[] { "a", "b" }, Column("SHOW COLUMNS FROM coherencetest"));
+            Assert.Equal(new[] { "a", "b" }, Column("SHOW COLUMNS FROM CoherenceTest"));
+            Assert.Equal("Packet d'essai", access.ExecuteAndGetOneString("SELECT TABLE_COMMENT FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = 'CoherenceTest'"));
 
             xml.Fields.Add(Field("c", "System.Double"));
             Cohere(xml);
-            Assert.Equal(new[] { "a", "b", "c" }, Column("SHOW COLUMNS FROM coherencetest"));
+            Assert.Equal(new[] { "a", "b", "c" }, Column("SHOW COLUMNS FROM CoherenceTest"));
         }
 
         [Fact]
@@ -151,6 +152,17 @@ namespace Zenvenor.Tests
             ProcessEngine.InsertAll(Crud("Toto", "b", 2), access);
             Assert.Equal("a", ProcessEngine.SelectOne(Crud("Toto"), access)["password"]);
             Assert.Throws<DatabaseResultNumberException>(() => ProcessEngine.SelectOneException(Crud("Toto"), access));
+            Assert.Equal(2, ProcessEngine.SelectAll(Crud("Toto"), access).Count);
+        }
+
+        [Fact]
+        public void AConnectionOpenedAgainAnswersScalars()
+        {
+            access.Connection(connectionString);
+
+            Assert.True(access.IsOpenned());
+            Assert.Equal(0, access.ExecuteAndGetOneInt("SELECT COUNT(*) FROM crudtest"));
+            Assert.Equal("", access.ExecuteAndGetOneString("SELECT login FROM crudtest"));
         }
 
         [Fact]

@@ -191,7 +191,10 @@ namespace Zenvenor.BaseEngine
                 if (listPackets.Count > 1)
                 {
                     if (throwException)
+                    {
+                        rs.Close();
                         throw new DatabaseResultNumberException("There is not only one result in the Select/Delete/Update");
+                    }
 
                     break;
                 }

@@ -58,7 +58,7 @@ namespace Zenvenor.BaseEngine.Generics
                             // Si champs pas présent dans la base, on l'ajoute
                             if (!allColumns.Contains(xmlField.Name.ToLower(CultureInfo.CurrentCulture)))
                             {
-                                addColumn(allXmlPacket.Name.ToLower(CultureInfo.CurrentCulture), xmlField);
+                                addColumn(allXmlPacket.Name, xmlField);
                             }
 
                             allColumns.Remove(xmlField.Name.ToLower(CultureInfo.CurrentCulture));
@@ -141,7 +141,7 @@ namespace Zenvenor.BaseEngine.Generics
                     createQuery = createQuery.Substring(0, createQuery.Length - 1);
             }
 
-            createQuery += ") COMMENT = '" + packet.Description + "'";
+            createQuery += ") COMMENT = '" + (packet.Description ?? String.Empty).Replace("\\", "\\\\").Replace("'", "''") + "'";
 
             IBaseAccess con = this.pool.GetConnection();
             con.ExecuteSimple(createQuery);

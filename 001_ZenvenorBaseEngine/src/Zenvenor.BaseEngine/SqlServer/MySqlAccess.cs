@@ -38,6 +38,7 @@ namespace Zenvenor.BaseEngine.Interfaces
                 {
                     this.Close();
                     connection = new MySql.Data.MySqlClient.MySqlConnection(connectionString);
+                    connection.Open();
                 }
                 return true;
             }
@@ -70,7 +71,7 @@ namespace Zenvenor.BaseEngine.Interfaces
             if (connection != null && connection.State == System.Data.ConnectionState.Open)
             {
                 MySql.Data.MySqlClient.MySqlCommand comm = new MySql.Data.MySqlClient.MySqlCommand(command, connection);
-                return comm.ExecuteScalar().ToString();
+                return Convert.ToString(comm.ExecuteScalar());
             }
             else
                 return "";
@@ -87,7 +88,7 @@ namespace Zenvenor.BaseEngine.Interfaces
                 object o = comm.ExecuteScalar();
                 try
                 {
-                    return (int)o;
+                    return (int)Convert.ChangeType(o, typeof(int));
                 }
                 catch (System.Exception ex)
                 {

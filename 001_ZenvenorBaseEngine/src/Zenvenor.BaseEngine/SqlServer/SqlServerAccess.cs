@@ -38,6 +38,7 @@ namespace Zenvenor.BaseEngine.SqlServer
                 {
                     this.Close();
                     connection = new SqlConnection(connectionString);
+                    connection.Open();
                 }
                 return true;
             }
@@ -70,7 +71,7 @@ namespace Zenvenor.BaseEngine.SqlServer
             if (connection != null && connection.State == System.Data.ConnectionState.Open)
             {
                 SqlCommand comm = new SqlCommand(command, connection);
-                return comm.ExecuteScalar().ToString();
+                return Convert.ToString(comm.ExecuteScalar());
             }
 
             return "";
