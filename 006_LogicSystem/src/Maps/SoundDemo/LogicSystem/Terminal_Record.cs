@@ -188,7 +188,7 @@ namespace Maps_SoundDemo_LogicSystem_LogicSystemScripts
 					float value = ( (float)value16 ) / 32767.0f;
 					value *= volumeMultiplier;
 
-					MathFunctions.Clamp( ref value, 0, 1 );
+					MathFunctions.Clamp( ref value, -1, 1 );
 
 					if( value > lastSoundOutputVolume )
 						lastSoundOutputVolume = value;
