@@ -44,6 +44,7 @@ namespace GameCode.Tests
 			Assert.Contains( plain, p => p.Y < 2 );
 			Assert.True( smoothed.Count < plain.Count );
 			Assert.All( Along( start, smoothed ), p => Assert.True( Free( p ) ) );
+			Assert.Equal( new[] { new Vec2( 6.5f, 15.5f ) }, Find( new Vec2( 5.5f, 15.5f ), new Vec2( 6.5f, 15.5f ), true ) );
 		}
 
 		[Fact]
@@ -79,8 +80,9 @@ namespace GameCode.Tests
 		[Fact]
 		public void NearestFreePositionIsTheNearestFreeCellCentre()
 		{
-			Assert.False( Free( new Vec2( 10.2f, 10.7f ) ) );
 			Assert.Equal( new Vec2( 9.5f, 10.5f ), system.GetNearestFreePosition( new Vec2( 10.2f, 10.7f ), 1 ) );
+			Assert.False( Free( new Vec2( 10.2f, 10.7f ) ) );
+			Assert.Equal( new Vec2( 9.5f, 19.5f ), system.GetNearestFreePosition( new Vec2( 10.5f, 19.5f ), 1 ) );
 		}
 
 		[Fact]

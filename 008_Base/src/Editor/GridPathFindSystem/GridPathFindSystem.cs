@@ -167,6 +167,8 @@ namespace Engine
 
 		bool CheckFreeLocationForUnitSize( Vec2i p, int unitSize )
 		{
+			if( p.X < 0 || p.Y < 0 || p.X >= _mapGridSize.X || p.Y >= _mapGridSize.Y )
+				return false;
 			if( unitSize != 1 )
 			{
 				if( p.X + unitSize - 1 >= _mapGridSize.X )
@@ -728,7 +730,7 @@ namespace Engine
 			int count = 0;
 			Vec2i previous = start;
 
-			Vec2i lastDirection = re2NodesFinal[0] - start;
+			Vec2i lastDirection = re2NodesFinal[1] - start;
 			for( int n = 0; n < nSteps; n++ )
 			{
 				Vec2i current = re2NodesFinal[n + 1];
@@ -1010,7 +1012,7 @@ namespace Engine
 				return position;
 
 			int n = 1;
-			while( true )
+			while( n < Math.Max( _mapGridSize.X, _mapGridSize.Y ) )
 			{
 				for( int m = 0; m <= n; m++ )
 				{
@@ -1048,10 +1050,16 @@ namespace Engine
 				}
 				n++;
 			}
+
+			//no free cell on the whole grid
+			return position;
 		}
 
 		public Vec2 GetNearestFreePosition( Vec2 pos, float unitSize )
 		{
+			if( !initialized )
+				CreateGrid();
+
 			int nInternalUnitSize = (int)( unitSize * Type.BaseHeight + 0.99999f );
 			Vec2i newPos = FindNearestEmptyPosition( WorldPositionToGridIndices( pos ), nInternalUnitSize );
 			Vec2 retPos = newPos.ToVec2() * Type.FieldSize + _gridMin.ToVec2();
