@@ -103,6 +103,20 @@ namespace GameCode.Tests
 		}
 
 		[Fact]
+		public void ShiftAddsToTheSelectionOnlyUnitsNotYetSelected()
+		{
+			Click( "OurUnitsZombie" );
+			Render();
+			Unit zombie = Units( "Zombie" )[ 2 ];
+			SelectRectangle( Screen( zombie ), Screen( zombie ) );
+			EngineApp.Instance.DoKeyDown( new KeyEvent( EKeys.Shift ) );
+			SelectRectangle( Screen( zombie ), Screen( zombie ) );
+			EngineApp.Instance.DoKeyUp( new KeyEvent( EKeys.Shift ) );
+
+			Assert.Equal( "1", Control( "SelectedUnits" ).Text );
+		}
+
+		[Fact]
 		public void RightClickOrdersAttackOnEnemiesAndMoveOtherwise()
 		{
 			Click( "OurUnitsZombie" );
@@ -174,6 +188,11 @@ namespace GameCode.Tests
 
 			Click( "OurUnitsRobot" );
 			( (EComboBox)Control( "Cameras" ) ).SelectedIndex = 2;
+			Render();
+			Assert.True( terminal.camera.Direction.Equals( new Vec3( -1, 0, 0 ), 1e-5f ) );
+
+			Click( "OurUnitsTurret" );
+			( (EComboBox)Control( "Cameras" ) ).SelectedItem = Units( "Turret" )[ 0 ];
 			Render();
 			Assert.True( terminal.camera.Direction.Equals( new Vec3( -1, 0, 0 ), 1e-5f ) );
 		}

@@ -491,6 +491,8 @@ namespace Maps_SkirmishDemo_LogicSystem_LogicSystemScripts
 		{
 			if( select )
 			{
+				if( selectedUnits.Contains( unit ) )
+					return;
 				Owner.AddRelationship( unit );
 				GameCharacterAI ai = (GameCharacterAI)unit.Intellect;
 				if( ai != null )
@@ -661,7 +663,7 @@ namespace Maps_SkirmishDemo_LogicSystem_LogicSystemScripts
 					camera.FixedUp = mapCamera.Rotation * new Vec3( 0, 0, 1 );
 					camera.LookAt( mapCamera.Position + mapCamera.Rotation * new Vec3( 100, 0, 0 ) );
 				}
-				else if( camerasComboBox.SelectedIndex != -1 ) //units
+				else if( selectedItem is Character ) //units
 				{
 					Character unit = selectedItem as Character;
 
