@@ -4,13 +4,16 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using Xunit;
 using Zenvenor.Editor;
 using Zenvenor.Mediator.Toolbox;
 using Zenvenor.Mediator.XmlClasses;
 using Zenvenor.StateEditor;
 using Zenvenor.StateEditor.FormOption;
+using Zenvenor.StateEditor.XmlObjects;
 
 namespace Zenvenor.Tests
 {
@@ -73,13 +76,13 @@ namespace Zenvenor.Tests
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { null, EventArgs.Empty });
         }
 
-        /// <summary>Agit sur le dialogue modal de type T dès qu'il est ouvert</summary>
-        private static void WhenShown<T>(Action<T> action) where T : Form
+        /// <summary>Agit sur le dialogue modal de type T (ou du type nommé) dès qu'il est ouvert</summary>
+        private static void WhenShown<T>(Action<T> action, string typeName = null) where T : Form
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (typeName == null || f.GetType().Name == typeName));
                 if (form == null)
                     return;
                 timer.Dispose();
@@ -123,16 +126,51 @@ namespace Zenvenor.Tests
             LinkRepresentation link = reloaded.Controls.OfType<LinkRepresentation>().Single();
             Assert.Equal(new[] { "Login", "Play", "personnagehumain" }, new[] { link.Modele.NamePere, link.Modele.NameFils }.Concat(link.Modele.AllPacketAdmited));
 
+            string code = Export(reloaded);
+            Assert.Contains("case states.Login :", code);
+            Assert.Contains("Play_personnagehumain(ref actualState, ref packet, ref buffer);", code);
+        }
+
+        /// <summary>Le code que l'export de l'éditeur génère</summary>
+        private static string Export(UserControlStateEditor editor)
+        {
             string code = null;
             WhenShown<FormOptionGenerate>(generate =>
             {
                 WhenShown<FormPrintGenerate>(print => { code = print.Texte; print.Close(); generate.Close(); });
                 Find<Button>(generate, "buttonGenerate").PerformClick();
             });
-            Find<Button>(reloaded, "buttonExport").PerformClick();
+            Find<Button>(editor, "buttonExport").PerformClick();
+            return code;
+        }
 
-            Assert.Contains("case Login :", code);
-            Assert.Contains("Play_personnagehumain(ref actualState, ref packet, ref buffer);", code);
+        [Fact]
+        public void ExportedStateTakesThePacketsOfAllItsLinksBeforeRefusingOthers()
+        {
+            AllObjects states = new AllObjects();
+            foreach (string name in new[] { "Login", "Lobby", "Play" })
+                states.allBulesText.Add(new BulleTexteXml { Texte = name, GUID = states.allBulesText.Count + 1, GUIDLinks = { 10, 11 } });
+            states.allLinks.Add(new LinkRepresentationXml { GUIDPere = 1, GUIDFils = 3, GUID = 10, AllPacketAdmited = { "login" } });
+            states.allLinks.Add(new LinkRepresentationXml { GUIDPere = 2, GUIDFils = 3, GUID = 11, AllPacketAdmited = { "lobby" } });
+            using (FileStream file = File.Create(UserControlStateEditor.XMLFilePathState))
+                new XmlSerializer(typeof(AllObjects)).Serialize(file, states);
+
+            string code = Export(Show(new UserControlStateEditor()));
+
+            Assert.Contains("else if(packet.Name == \"lobby\")", code);
+            Assert.Single(Regex.Matches(code, "throw new Exception"));
+        }
+
+        [Fact]
+        public void UnreadableStatesFileIsNotOverwritten()
+        {
+            File.WriteAllText(UserControlStateEditor.XMLFilePathState, "<AllObjects><allBulesText>");
+            WhenShown<Form>(box => box.Close(), "MessageBoxForm");
+            UserControlStateEditor editor = Show(new UserControlStateEditor());
+
+            editor.SaveState(null, null);
+
+            Assert.Equal("<AllObjects><allBulesText>", File.ReadAllText(UserControlStateEditor.XMLFilePathState));
         }
 
         [Fact]

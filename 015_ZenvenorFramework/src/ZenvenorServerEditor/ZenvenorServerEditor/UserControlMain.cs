@@ -17,6 +17,11 @@ namespace Zenvenor.StateEditor
         private List<BulleTexte> allBulleText = new List<BulleTexte>();
         private List<LinkRepresentation> allLinks = new List<LinkRepresentation>();
 
+        /// <summary>
+        /// Le fichier des états n'a pas pu être lu : il n'est pas écrasé
+        /// </summary>
+        private bool loadingFailed = false;
+
         private static XmlSerializer xmls = new XmlSerializer(typeof(AllObjects));
         public static string xmlFileNameState = "States.xml";
         public static string xmlFilePathState = Path.Combine(Application.StartupPath, xmlFileNameState);
@@ -203,6 +208,8 @@ namespace Zenvenor.StateEditor
 
         private void SaveXml()
         {
+            if (loadingFailed)
+                return;
             AllObjects allobjects = new AllObjects();
             for (int i = 0; i < allBulleText.Count; i++)
                 allobjects.allBulesText.Add(allBulleText[i].Modele);
@@ -217,6 +224,9 @@ namespace Zenvenor.StateEditor
                 allBulleText[i].Parent.Controls.Remove(allBulleText[i]);
 
             AllObjects allobjects = XmlListPacketLoadingLoading(xmlFilePathState);
+            loadingFailed = (allobjects == null);
+            if (loadingFailed)
+                return;
 
             foreach (LinkRepresentationXml xml in allobjects.allLinks)
             {
@@ -254,6 +264,7 @@ namespace Zenvenor.StateEditor
             catch (Exception ex)
             {
                 MessageBox.Show("Impossible de charger le fichier de configuration : " + filePath + "(" + ex.Message + ")");
+                allPacket = null;
             }
             finally
             {
@@ -299,7 +310,7 @@ namespace Zenvenor.StateEditor
             if (Process.GetCurrentProcess().ProcessName != "devenv")
             {
                 LoadXml();
-                timerSave.Enabled = true;
+                timerSave.Enabled = !loadingFailed;
             }
         }
 

@@ -43,11 +43,10 @@ namespace Zenvenor.StateEditor.FormOption
             texte += "    {" + Environment.NewLine;
             foreach (BulleTexteXml bulle in this.allBulles)
             {
-                texte += "        case " + bulle.Texte + " :" + Environment.NewLine;
+                texte += "        case states." + bulle.Texte + " :" + Environment.NewLine;
+                String tmp = String.Empty;
                 foreach (LinkRepresentationXml link in this.allLinks)
                 {
-                    String tmp = String.Empty;
-
                     foreach (int guidLink in bulle.GUIDLinks)
                     {
                         if (guidLink == link.GUID && link.GUIDFils == bulle.GUID)
@@ -87,17 +86,17 @@ namespace Zenvenor.StateEditor.FormOption
                             }
                         }
                     }
-
-                    if (tmp != String.Empty)
-                    {
-                        tmp += "            else" + Environment.NewLine;
-                        tmp += "            {" + Environment.NewLine;
-                        tmp += "                throw new Exception(\"Reception of \" + packet.Name + \" in state " + bulle.Texte + "\");" + Environment.NewLine;
-                        tmp += "            }" + Environment.NewLine;
-                    }
-
-                    texte += tmp;
                 }
+
+                if (tmp != String.Empty)
+                {
+                    tmp += "            else" + Environment.NewLine;
+                    tmp += "            {" + Environment.NewLine;
+                    tmp += "                throw new Exception(\"Reception of \" + packet.Name + \" in state " + bulle.Texte + "\");" + Environment.NewLine;
+                    tmp += "            }" + Environment.NewLine;
+                }
+
+                texte += tmp;
 
                 texte += "            break; " + Environment.NewLine;
             }
