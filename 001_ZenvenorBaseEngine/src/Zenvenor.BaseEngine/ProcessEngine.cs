@@ -129,7 +129,7 @@ namespace Zenvenor.BaseEngine
             return fieldValues;
         }
 
-        private static string EscapeValue(object value)
+        internal static string EscapeValue(object value)
         {
             return value.ToString().Replace("\\", "\\\\").Replace("'", "''");
         }

@@ -141,7 +141,7 @@ namespace Zenvenor.BaseEngine.Generics
                     createQuery = createQuery.Substring(0, createQuery.Length - 1);
             }
 
-            createQuery += ") COMMENT = '" + (packet.Description ?? String.Empty).Replace("\\", "\\\\").Replace("'", "''") + "'";
+            createQuery += ") COMMENT = '" + ProcessEngine.EscapeValue(packet.Description ?? String.Empty) + "'";
 
             IBaseAccess con = this.pool.GetConnection();
             con.ExecuteSimple(createQuery);
