@@ -136,20 +136,20 @@ namespace Zenvenor.BaseEngine
 
         private static StringBuilder BuildFieldList(FullPacket constraint)
         {
-            StringBuilder fieldValues = new StringBuilder();
+            StringBuilder fieldList = new StringBuilder();
 
             for (int k = 0; k < constraint.FieldsArraySize; ++k)
             {
                 if (constraint.BinaryFrame.values[k] != null)
                 {
-                    if (fieldValues.Length > 0)
-                        fieldValues.Append(" , ");
+                    if (fieldList.Length > 0)
+                        fieldList.Append(" , ");
 
-                    fieldValues.Append(constraint.FieldsDescription[k].Name);
+                    fieldList.Append(constraint.FieldsDescription[k].Name);
                 }
             }
 
-            return fieldValues;
+            return fieldList;
         }
 
         private static List<FullPacket> ExtractResults(IBaseResultSet rs, FullPacket constraint)
@@ -166,7 +166,7 @@ namespace Zenvenor.BaseEngine
                 }
 
                 listPackets.Add(newPacket);
-            };
+            }
 
             rs.Close();
 
@@ -198,7 +198,7 @@ namespace Zenvenor.BaseEngine
 
                     break;
                 }
-            };
+            }
 
             rs.Close();
 

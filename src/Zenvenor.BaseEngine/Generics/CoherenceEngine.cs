@@ -42,23 +42,23 @@ namespace Zenvenor.BaseEngine.Generics
             // Tous les packets à charger en base
             IList<XmlPacket> packets = FullToolbox.Instance.allPackets;
 
-            foreach (XmlPacket allXmlPacket in packets)
+            foreach (XmlPacket xmlPacket in packets)
             {
-                if (allXmlPacket.ChargerEnBase)
+                if (xmlPacket.ChargerEnBase)
                 {
 
                     // Si la table existe, on regarde la cohérence des colonnes par rapport aux champs
-                    if (tableExist(allXmlPacket.Name))
+                    if (tableExist(xmlPacket.Name))
                     {
-                        List<string> allColumns = getAllColumns(allXmlPacket.Name);
+                        List<string> allColumns = getAllColumns(xmlPacket.Name);
 
                         // Cohérence pour chaque XmlField
-                        foreach (XmlField xmlField in allXmlPacket.Fields)
+                        foreach (XmlField xmlField in xmlPacket.Fields)
                         {
                             // Si champs pas présent dans la base, on l'ajoute
                             if (!allColumns.Contains(xmlField.Name.ToLower(CultureInfo.CurrentCulture)))
                             {
-                                addColumn(allXmlPacket.Name, xmlField);
+                                addColumn(xmlPacket.Name, xmlField);
                             }
 
                             allColumns.Remove(xmlField.Name.ToLower(CultureInfo.CurrentCulture));
@@ -67,14 +67,14 @@ namespace Zenvenor.BaseEngine.Generics
                         // Que reste t'il dans les allColumns ?
                         foreach (string name in allColumns)
                         {
-                            logger.Fatal("User have to delete column " + name + " in base " + allXmlPacket.Name);
+                            logger.Fatal("User have to delete column " + name + " in base " + xmlPacket.Name);
                         }
                     }
                     // Tu créées la table !
                     else
                     {
-                        logger.Info("Creating table " + allXmlPacket.Name);
-                        createTable(allXmlPacket);
+                        logger.Info("Creating table " + xmlPacket.Name);
+                        createTable(xmlPacket);
                     }
                 }
             }
@@ -158,10 +158,10 @@ namespace Zenvenor.BaseEngine.Generics
         {
             string type = TypeDatabase.GetSqlType(f.SystemType);
 
-            string select = "ALTER TABLE `" + tableName + "` ADD `" + f.Name + "` " + type + " " + (f.NotNull ? "NOT NULL" : "");
+            string alterQuery = "ALTER TABLE `" + tableName + "` ADD `" + f.Name + "` " + type + " " + (f.NotNull ? "NOT NULL" : "");
 
             IBaseAccess con = this.pool.GetConnection();
-            con.ExecuteSimple(select);
+            con.ExecuteSimple(alterQuery);
             this.pool.FreeConnection(con);
 
             return true;
@@ -174,10 +174,10 @@ namespace Zenvenor.BaseEngine.Generics
         /// <param name="columnName"></param>
         private bool deleteColumn(string tableName, string columnName)
         {
-            string select = "ALTER TABLE `" + tableName + "` DROP `" + columnName + "` ";
+            string alterQuery = "ALTER TABLE `" + tableName + "` DROP `" + columnName + "` ";
 
             IBaseAccess con = this.pool.GetConnection();
-            con.ExecuteSimple(select);
+            con.ExecuteSimple(alterQuery);
             this.pool.FreeConnection(con);
 
             return true;
@@ -196,16 +196,16 @@ namespace Zenvenor.BaseEngine.Generics
 
             IBaseResultSet rs = con.ExecuteQuery(selectColumns);
 
-            List<string> s = new List<string>();
+            List<string> columns = new List<string>();
             while (rs.NextResult())
             {
-                s.Add(rs.GetString(0).ToLower(CultureInfo.CurrentCulture));
+                columns.Add(rs.GetString(0).ToLower(CultureInfo.CurrentCulture));
             }
 
             rs.Close();
             this.pool.FreeConnection(con);
 
-            return s;
+            return columns;
         }
     }
 }

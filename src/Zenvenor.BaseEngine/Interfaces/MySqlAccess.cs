@@ -107,9 +107,7 @@ namespace Zenvenor.BaseEngine.Interfaces
             if (connection != null && connection.State == System.Data.ConnectionState.Open)
             {
                 MySql.Data.MySqlClient.MySqlCommand comm = new MySql.Data.MySqlClient.MySqlCommand(command, connection);
-                IBaseResultSet ret = new MySqlResultSet(comm.ExecuteReader());
-
-                return ret;
+                return new MySqlResultSet(comm.ExecuteReader());
             }
             else
                 return null;

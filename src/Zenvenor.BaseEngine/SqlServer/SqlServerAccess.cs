@@ -107,9 +107,7 @@ namespace Zenvenor.BaseEngine.SqlServer
             if (connection != null && connection.State == System.Data.ConnectionState.Open)
             {
                 SqlCommand comm = new SqlCommand(command, connection);
-                IBaseResultSet ret = new SqlServerResultSet(comm.ExecuteReader());
-
-                return ret;
+                return new SqlServerResultSet(comm.ExecuteReader());
             }
 
             return null;

@@ -8,81 +8,81 @@ namespace Zenvenor.BaseEngine.SqlServer
    {
         #region FIELDS
 
-        private SqlDataReader sqldR = null;
+        private SqlDataReader dataReader = null;
         #endregion
  
 
         public SqlServerResultSet(SqlDataReader reader)
         {
-            sqldR = reader;
+            dataReader = reader;
         }
 
         #region IBaseResultSet MEMBERS
 
         public override bool IsNull(int index)
         {
-            return sqldR.IsDBNull(index);
+            return dataReader.IsDBNull(index);
         }
 
         public override bool GetBool(int index)
         {
-            return sqldR.GetBoolean(index);
+            return dataReader.GetBoolean(index);
         }
 
         public override byte GetByte(int index)
         {
-           return sqldR.GetByte(index);
+           return dataReader.GetByte(index);
         }
 
         public override short GetInt16(int index)
         {
            
-            return sqldR.GetInt16(index);
+            return dataReader.GetInt16(index);
         }
 
         public override int GetInt32(int index)
         {
-           return sqldR.GetInt32(index);
+           return dataReader.GetInt32(index);
         }
 
         public override long GetInt64(int index)
         {
-            return sqldR.GetInt64(index);
+            return dataReader.GetInt64(index);
         }
 
         public override float GetSingle(int index)
         {
-            return sqldR.GetFloat(index);
+            return dataReader.GetFloat(index);
         }
 
         public override decimal GetDecimal(int index)
         {
-            return sqldR.GetDecimal(index);
+            return dataReader.GetDecimal(index);
         }
 
         public override double GetDouble(int index)
         {
-            return sqldR.GetDouble(index);
+            return dataReader.GetDouble(index);
         }
 
         public override string GetString(int index)
         {
-            return sqldR.GetString(index);
+            return dataReader.GetString(index);
         }
 
         public override DateTime GetDateTime(int index)
         {
-            return sqldR.GetDateTime(index);
+            return dataReader.GetDateTime(index);
         }
 
         public override bool NextResult()
         {
-            return sqldR.Read();
+            return dataReader.Read();
         }
 
         public override void Close()
         {
-            sqldR.Close();
+            dataReader.Close();
         }
 
         #endregion
