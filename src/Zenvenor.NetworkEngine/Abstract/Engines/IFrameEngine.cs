@@ -12,7 +12,7 @@ namespace Zenvenor.NetworkEngine.Abstract.Engines
         /// <summary>
         /// La taille d'un int representé avec son BitConvertor
         /// </summary>
-        protected readonly int sizeInt = BitConverter.GetBytes((int)25546).Length;
+        protected readonly int sizeInt = BitConverter.GetBytes(25546).Length;
 
         /// <summary>
         /// Build Frame Engine

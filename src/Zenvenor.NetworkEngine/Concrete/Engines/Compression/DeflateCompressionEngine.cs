@@ -12,8 +12,7 @@ namespace Zenvenor.NetworkEngine.Concrete.Engines.Compression
         public override byte[] Compress(byte[] arrayUncompresed)
         {
             MemoryStream ms = new MemoryStream();
-            Stream cs = null;
-            cs = new DeflateStream(ms, CompressionMode.Compress, true);
+            Stream cs = new DeflateStream(ms, CompressionMode.Compress, true);
             cs.Write(arrayUncompresed, 0, arrayUncompresed.Length);
             cs.Close();
 
@@ -30,8 +29,7 @@ namespace Zenvenor.NetworkEngine.Concrete.Engines.Compression
         public override byte[] Decompress(byte[] arrayCompresed)
         {
             MemoryStream ms = new MemoryStream(arrayCompresed);
-            Stream cs = null;
-            cs = new DeflateStream(ms, CompressionMode.Decompress, true);
+            Stream cs = new DeflateStream(ms, CompressionMode.Decompress, true);
 
             byte[] arrayBuffer = new byte[200];
             byte[] arrayBufferToRead = null;

@@ -13,8 +13,7 @@ namespace Zenvenor.NetworkEngine.Concrete.Engines.Compression
         public override byte[] Compress(byte[] arrayUncompresed)
         {
             MemoryStream ms = new MemoryStream();
-            Stream cs = null;
-            cs = new GZipStream(ms, CompressionMode.Compress, true);
+            Stream cs = new GZipStream(ms, CompressionMode.Compress, true);
             cs.Write(arrayUncompresed, 0, arrayUncompresed.Length);
             cs.Close();
 
@@ -31,8 +30,7 @@ namespace Zenvenor.NetworkEngine.Concrete.Engines.Compression
         public override byte[] Decompress(byte[] arrayCompresed)
         {
             MemoryStream ms = new MemoryStream(arrayCompresed);
-            Stream cs = null;
-            cs = new GZipStream(ms, CompressionMode.Decompress, true);
+            Stream cs = new GZipStream(ms, CompressionMode.Decompress, true);
 
             byte[] arrayBuffer = new byte[200];
             byte[] arrayBufferToRead = null;

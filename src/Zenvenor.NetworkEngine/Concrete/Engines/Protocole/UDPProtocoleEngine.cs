@@ -55,14 +55,13 @@ namespace Zenvenor.NetworkEngine.Concrete.Engines.Protocole
         public override bool Send(byte[] array)
         {
             IPEndPoint endPoint = new IPEndPoint(IPAddress.Parse(netInformations.Server), netInformations.PortSecondaire);
-            EndPoint endPointTo = endPoint;
 
             if (netInformations.Socket == null)
                 return (false);
 
             try
             {
-                netInformations.Socket.SendTo(array, endPointTo);
+                netInformations.Socket.SendTo(array, endPoint);
             }
             catch (Exception e)
             {
