@@ -84,9 +84,9 @@ namespace Zenvenor.UnitTest
 
             test = ProcessEngine.SelectOneException(packet, baseAccess);
 
-            FullPacket packet2 = packet.CloneEmpty();
-            packet2["privilege"] = 30;
-            int nbRows = ProcessEngine.UpdateAll(packet, packet2, baseAccess);
+            FullPacket modifier = packet.CloneEmpty();
+            modifier["privilege"] = 30;
+            int nbRows = ProcessEngine.UpdateAll(packet, modifier, baseAccess);
 
             packet["privilege"] = null;
 
