@@ -33,21 +33,21 @@ namespace Maps_SoundDemo_LogicSystem_LogicSystemScripts
 			//data
 			string text = "";
 
-			int free2DChannels = 0;
-			int active2DChannels = 0;
+			int freeChannels = 0;
+			int activeChannels = 0;
 			for( int count = 0; count < 2; count++ )
 			{
 				IEnumerable<RealChannel> channels = ( count == 0 ) ? SoundWorld.Instance.Real2DChannels : SoundWorld.Instance.Real3DChannels;
 				foreach( RealChannel channel in channels )
 				{
 					if( channel.CurrentVirtualChannel == null )
-						free2DChannels++;
+						freeChannels++;
 					else
-						active2DChannels++;
+						activeChannels++;
 				}
 			}
-			text += "Free channels: " + free2DChannels.ToString() + "\n";
-			text += "Active channels: " + active2DChannels.ToString() + "\n";
+			text += "Free channels: " + freeChannels.ToString() + "\n";
+			text += "Active channels: " + activeChannels.ToString() + "\n";
 			text += "\n";
 
 			bool firstDone = false;

@@ -33,9 +33,9 @@ namespace Maps_SoundDemo_LogicSystem_LogicSystemScripts
 			//data
 			string text = "";
 
-			int active2DChannels = SoundWorld.Instance.ActiveVirtual2DChannels.Count +
+			int activeChannels = SoundWorld.Instance.ActiveVirtual2DChannels.Count +
 				SoundWorld.Instance.ActiveVirtual3DChannels.Count;
-			text += "Active channels: " + active2DChannels.ToString() + "\n";
+			text += "Active channels: " + activeChannels.ToString() + "\n";
 			text += "\n";
 
 			for( int count = 0; count < 2; count++ )

@@ -185,7 +185,7 @@ namespace Maps_SoundDemo_LogicSystem_LogicSystemScripts
 				for( int n = 0; n < count; n++ )
 				{
 					short value16 = ( (short*)pTemp )[ n ];
-					float value = ( (float)value16 ) / 32767.0f;
+					float value = value16 / 32767.0f;
 					value *= volumeMultiplier;
 
 					MathFunctions.Clamp( ref value, -1, 1 );
