@@ -73,24 +73,24 @@ namespace Engine
 			if(bounds == Bounds.Zero)
 				bounds = new Bounds(Vec3.Zero, new Vec3(10, 10, 10));
 
-			Vec2 gridSize = bounds.GetSize().ToVec2() * Type.BaseHeight;
+			Vec2 gridSize = bounds.GetSize().ToVec2() * Type.InverseFieldSize;
 			_mapGridSize = new Vec2i((int)gridSize.X, (int)gridSize.Y);
 			_gridMin = new Vec3(bounds.Minimum.X, bounds.Minimum.Y, bounds.Minimum.Z);
 			_gridBounds = bounds;
 
 			_mapGridMaxIndices = _mapGridSize - new Vec2i((_mapGridSize.X > 0 ? 1 : 0), (_mapGridSize.Y > 0 ? 1 : 0));
 
-			rOut0Values = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
-			rOut1LastLoop = new int[ _mapGridSize.X, _mapGridSize.Y ];
-			rOut1Values = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
-			rOut1ValuesY = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
-			rOut2Values3 = new int[ _mapGridSize.X, _mapGridSize.Y ];
-			rOut2Values4 = new int[ _mapGridSize.X, _mapGridSize.Y ];
-			rOut2Values2 = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
-			rOut1Values2 = new int[ _mapGridSize.X, _mapGridSize.Y ];
-			rOut2Values = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
+			openHeap = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
+			cellListMarks = new int[ _mapGridSize.X, _mapGridSize.Y ];
+			nodeX = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
+			nodeY = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
+			cellParentX = new int[ _mapGridSize.X, _mapGridSize.Y ];
+			cellParentY = new int[ _mapGridSize.X, _mapGridSize.Y ];
+			nodeTotalCost = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
+			cellCost = new int[ _mapGridSize.X, _mapGridSize.Y ];
+			nodeHeuristic = new int[ _mapGridSize.X * _mapGridSize.Y + 2 ];
 
-			re2NodesFinal = new Vec2i[ _mapGridSize.X * _mapGridSize.Y ];
+			pathNodes = new Vec2i[ _mapGridSize.X * _mapGridSize.Y ];
 
 			debugVertexBufferPositions.Clear();
 			debugOutVertexBufferIndices.Clear();
@@ -104,21 +104,21 @@ namespace Engine
 
 		int m_nCallCounter;
 
-		int[] rOut0Values;
-		int[,] rOut1LastLoop;
+		int[] openHeap;
+		int[,] cellListMarks;
 
-		int[] rOut1Values;
-		int[] rOut1ValuesY;
-		int[,] rOut1Values2;
+		int[] nodeX;
+		int[] nodeY;
+		int[,] cellCost;
 
-		int[] rOut2Values;
-		int[] rOut2Values2;
-		int[,] rOut2Values3;
-		int[,] rOut2Values4;
+		int[] nodeHeuristic;
+		int[] nodeTotalCost;
+		int[,] cellParentX;
+		int[,] cellParentY;
 
-		int RE2;
+		int pathLength;
 
-		Vec2i[] re2NodesFinal;
+		Vec2i[] pathNodes;
 
 		public void Update()
 		{
@@ -129,7 +129,7 @@ namespace Engine
 		{
 			base.OnPreCreate( loaded );
 
-			Type.BaseHeight = 1.0f / Type.FieldSize;
+			Type.InverseFieldSize = 1.0f / Type.FieldSize;
 		}
 
 		protected override void OnPostCreate( bool loaded )
@@ -218,7 +218,7 @@ namespace Engine
 				for( int col = 0; col < heightPointsCountWithBorderX; col++ )
 				{
 					Vec2 position = _gridMin.ToVec2() +
-						new Vec2( (float)col, (float)row ) * Type.FieldSize;
+						new Vec2( col, row ) * Type.FieldSize;
 					heights[col, row] = GetMotionMapHeight( position );
 				}
 			}
@@ -251,7 +251,7 @@ namespace Engine
 					}
 
 					//check for obstacles
-					Vec2 position = _gridMin.ToVec2() + new Vec2( (float)col, (float)row ) * Type.FieldSize;
+					Vec2 position = _gridMin.ToVec2() + new Vec2( col, row ) * Type.FieldSize;
 
 					Bounds bounds = new Bounds(
 						new Vec3( position.X + 0.025f, position.Y + 0.025f, maxHeight + halfMotionStep ),
@@ -280,8 +280,8 @@ namespace Engine
 
 		Recti RectangleToGridSpace( Rect rectangle )
 		{
-			Vec2 leftTopRelativePosition = ( rectangle.Minimum - _gridMin.ToVec2() ) * Type.BaseHeight;
-			Vec2 rightBottomRelativePosition = ( rectangle.Maximum - _gridMin.ToVec2() ) * Type.BaseHeight;
+			Vec2 leftTopRelativePosition = ( rectangle.Minimum - _gridMin.ToVec2() ) * Type.InverseFieldSize;
+			Vec2 rightBottomRelativePosition = ( rectangle.Maximum - _gridMin.ToVec2() ) * Type.InverseFieldSize;
 
 			Vec2i p1 = new Vec2i( (int)leftTopRelativePosition.X, (int)leftTopRelativePosition.Y );
 			Vec2i p2 = new Vec2i( (int)rightBottomRelativePosition.X, (int)rightBottomRelativePosition.Y );
@@ -294,7 +294,7 @@ namespace Engine
 
 		Vec2i WorldPositionToGridIndices( Vec2 position )
 		{
-			Vec2 relativePosition = ( position - _gridMin.ToVec2() ) * Type.BaseHeight;
+			Vec2 relativePosition = ( position - _gridMin.ToVec2() ) * Type.InverseFieldSize;
 			Vec2i p = new Vec2i( (int)relativePosition.X, (int)relativePosition.Y );
 			p.Clamp( new Vec2i( 0, 0 ), _mapGridMaxIndices );
 			return p;
@@ -454,7 +454,7 @@ namespace Engine
 				{
 					for( int col = 0; col < _mapGridSize.X + 1; col++ )
 					{
-						Vec2 p = _gridMin.ToVec2() + new Vec2( (float)col, (float)row ) * Type.FieldSize;
+						Vec2 p = _gridMin.ToVec2() + new Vec2( col, row ) * Type.FieldSize;
 						debugVertexBufferPositions.Add( new Vec3( p.X, p.Y, GetMotionMapHeight( p ) ) );
 					}
 				}
@@ -530,22 +530,22 @@ namespace Engine
 			{
 				for( int n = 0; n < _mapGridSize.Y; n++ )
 					for( int m = 0; m < _mapGridSize.X; m++ )
-						rOut1LastLoop[m, n] = 0;
+						cellListMarks[m, n] = 0;
 				m_nCallCounter = 10;
 			}
 
 			m_nCallCounter += 2;
 			int openMark = m_nCallCounter - 1;
-			RE2 = 0;
+			pathLength = 0;
 
-			rOut1Values2[start.X, start.Y] = 0;
+			cellCost[start.X, start.Y] = 0;
 
 			int openCount = 1;
 			int nodeCount = 0;
 
-			rOut0Values[1] = 1;
-			rOut1Values[1] = start.X;
-			rOut1ValuesY[1] = start.Y;
+			openHeap[1] = 1;
+			nodeX[1] = start.X;
+			nodeY[1] = start.Y;
 
 			do
 			{
@@ -553,12 +553,12 @@ namespace Engine
 					return 0;
 
 				//take the cheapest open node
-				int currentX = rOut1Values[rOut0Values[1]];
-				int currentY = rOut1ValuesY[rOut0Values[1]];
-				rOut1LastLoop[currentX, currentY] = m_nCallCounter;
+				int currentX = nodeX[openHeap[1]];
+				int currentY = nodeY[openHeap[1]];
+				cellListMarks[currentX, currentY] = m_nCallCounter;
 
 				openCount--;
-				rOut0Values[1] = rOut0Values[openCount + 1];
+				openHeap[1] = openHeap[openCount + 1];
 
 				int parent = 1;
 				while( true )
@@ -568,12 +568,12 @@ namespace Engine
 					int right = left + 1;
 					if( right <= openCount )
 					{
-						if( rOut2Values2[rOut0Values[parent]] >= rOut2Values2[rOut0Values[left]] )
+						if( nodeTotalCost[openHeap[parent]] >= nodeTotalCost[openHeap[left]] )
 							smallest = left;
-						if( rOut2Values2[rOut0Values[smallest]] >= rOut2Values2[rOut0Values[right]] )
+						if( nodeTotalCost[openHeap[smallest]] >= nodeTotalCost[openHeap[right]] )
 							smallest = right;
 					}
-					else if( left <= openCount && rOut2Values2[rOut0Values[parent]] >= rOut2Values2[rOut0Values[left]] )
+					else if( left <= openCount && nodeTotalCost[openHeap[parent]] >= nodeTotalCost[openHeap[left]] )
 					{
 						smallest = left;
 					}
@@ -581,9 +581,9 @@ namespace Engine
 					if( smallest == parent )
 						break;
 
-					int temp = rOut0Values[parent];
-					rOut0Values[parent] = rOut0Values[smallest];
-					rOut0Values[smallest] = temp;
+					int temp = openHeap[parent];
+					openHeap[parent] = openHeap[smallest];
+					openHeap[smallest] = temp;
 					parent = smallest;
 				}
 
@@ -594,7 +594,7 @@ namespace Engine
 					{
 						if( x == -1 || y == -1 || x == _mapGridSize.X || y == _mapGridSize.Y )
 							continue;
-						if( rOut1LastLoop[x, y] == m_nCallCounter )
+						if( cellListMarks[x, y] == m_nCallCounter )
 							continue;
 						if( Math.Abs( x - start.X ) > Type.MaxFieldsDistance || Math.Abs( y - start.Y ) > Type.MaxFieldsDistance )
 							continue;
@@ -638,53 +638,53 @@ namespace Engine
 						else
 							moveCost = HVALUE;
 
-						if( rOut1LastLoop[x, y] != openMark )
+						if( cellListMarks[x, y] != openMark )
 						{
 							nodeCount++;
 							int index = openCount + 1;
-							rOut0Values[index] = nodeCount;
-							rOut1Values[nodeCount] = x;
-							rOut1ValuesY[nodeCount] = y;
+							openHeap[index] = nodeCount;
+							nodeX[nodeCount] = x;
+							nodeY[nodeCount] = y;
 
-							rOut1Values2[x, y] = rOut1Values2[currentX, currentY] + moveCost;
-							rOut2Values[nodeCount] = HVALUE * ( Math.Abs( x - goal.X ) + Math.Abs( y - goal.Y ) );
-							rOut2Values2[nodeCount] = rOut1Values2[x, y] + rOut2Values[nodeCount];
-							rOut2Values3[x, y] = currentX;
-							rOut2Values4[x, y] = currentY;
+							cellCost[x, y] = cellCost[currentX, currentY] + moveCost;
+							nodeHeuristic[nodeCount] = HVALUE * ( Math.Abs( x - goal.X ) + Math.Abs( y - goal.Y ) );
+							nodeTotalCost[nodeCount] = cellCost[x, y] + nodeHeuristic[nodeCount];
+							cellParentX[x, y] = currentX;
+							cellParentY[x, y] = currentY;
 
 							for( ; index != 1; index /= 2 )
 							{
-								if( rOut2Values2[rOut0Values[index]] > rOut2Values2[rOut0Values[index / 2]] )
+								if( nodeTotalCost[openHeap[index]] > nodeTotalCost[openHeap[index / 2]] )
 									break;
-								int temp = rOut0Values[index / 2];
-								rOut0Values[index / 2] = rOut0Values[index];
-								rOut0Values[index] = temp;
+								int temp = openHeap[index / 2];
+								openHeap[index / 2] = openHeap[index];
+								openHeap[index] = temp;
 							}
 
 							openCount++;
-							rOut1LastLoop[x, y] = openMark;
+							cellListMarks[x, y] = openMark;
 						}
 						else
 						{
-							int newCost = rOut1Values2[currentX, currentY] + moveCost;
-							if( newCost < rOut1Values2[x, y] )
+							int newCost = cellCost[currentX, currentY] + moveCost;
+							if( newCost < cellCost[x, y] )
 							{
-								rOut2Values3[x, y] = currentX;
-								rOut2Values4[x, y] = currentY;
-								rOut1Values2[x, y] = newCost;
+								cellParentX[x, y] = currentX;
+								cellParentY[x, y] = currentY;
+								cellCost[x, y] = newCost;
 
 								for( int n = 1; n <= openCount; n++ )
 								{
-									if( rOut1Values[rOut0Values[n]] == x && rOut1ValuesY[rOut0Values[n]] == y )
+									if( nodeX[openHeap[n]] == x && nodeY[openHeap[n]] == y )
 									{
-										rOut2Values2[rOut0Values[n]] = rOut1Values2[x, y] + rOut2Values[rOut0Values[n]];
+										nodeTotalCost[openHeap[n]] = cellCost[x, y] + nodeHeuristic[openHeap[n]];
 										for( int index = n; index != 1; index /= 2 )
 										{
-											if( rOut2Values2[rOut0Values[index]] >= rOut2Values2[rOut0Values[index / 2]] )
+											if( nodeTotalCost[openHeap[index]] >= nodeTotalCost[openHeap[index / 2]] )
 												break;
-											int temp = rOut0Values[index / 2];
-											rOut0Values[index / 2] = rOut0Values[index];
-											rOut0Values[index] = temp;
+											int temp = openHeap[index / 2];
+											openHeap[index / 2] = openHeap[index];
+											openHeap[index] = temp;
 										}
 										break;
 									}
@@ -693,36 +693,36 @@ namespace Engine
 						}
 					}
 				}
-			} while( rOut1LastLoop[goal.X, goal.Y] != openMark );
+			} while( cellListMarks[goal.X, goal.Y] != openMark );
 
 			//count path length
 			int pathX = goal.X;
 			int pathY = goal.Y;
 			do
 			{
-				int parentX = rOut2Values3[pathX, pathY];
-				pathY = rOut2Values4[pathX, pathY];
+				int parentX = cellParentX[pathX, pathY];
+				pathY = cellParentY[pathX, pathY];
 				pathX = parentX;
-				RE2++;
+				pathLength++;
 			}
 			while( pathX != start.X || pathY != start.Y );
 
 			//store path from start to goal
-			int pathIndex = RE2 - 1;
+			int pathIndex = pathLength - 1;
 
 			pathX = goal.X;
 			pathY = goal.Y;
 			do
 			{
-				re2NodesFinal[pathIndex + 1] = new Vec2i( pathX, pathY );
+				pathNodes[pathIndex + 1] = new Vec2i( pathX, pathY );
 				pathIndex--;
-				int parentX = rOut2Values3[pathX, pathY];
-				pathY = rOut2Values4[pathX, pathY];
+				int parentX = cellParentX[pathX, pathY];
+				pathY = cellParentY[pathX, pathY];
 				pathX = parentX;
 			}
 			while( pathX != start.X || pathY != start.Y );
 
-			return RE2;
+			return pathLength;
 		}
 
 		int MergeStraightSegments( Vec2i start, int nSteps )
@@ -730,40 +730,40 @@ namespace Engine
 			int count = 0;
 			Vec2i previous = start;
 
-			Vec2i lastDirection = re2NodesFinal[1] - start;
+			Vec2i lastDirection = pathNodes[1] - start;
 			for( int n = 0; n < nSteps; n++ )
 			{
-				Vec2i current = re2NodesFinal[n + 1];
+				Vec2i current = pathNodes[n + 1];
 				Vec2i direction = current - previous;
 				if( direction != lastDirection )
 				{
-					re2NodesFinal[count++ + 1] = previous;
+					pathNodes[count++ + 1] = previous;
 					lastDirection = direction;
 				}
 				previous = current;
 			}
-			re2NodesFinal[count++ + 1] = re2NodesFinal[( nSteps + 1 ) - 1];
+			pathNodes[count++ + 1] = pathNodes[nSteps];
 			return count;
 		}
 
 		Vec2[] unitLinePointsArray = new Vec2[3];
 
-		bool LineIntersect( Vec2 startPosition, Vec2 endPosition, float nInternalUnitSize )
+		bool LineIntersect( Vec2 startPosition, Vec2 endPosition, float internalUnitSize )
 		{
 			float step = 0.1f;
 			Vec2 v = endPosition - startPosition;
 			float length = v.NormalizeFast();
 			Vec2 stepVector = v * step;
 			int nLinePointsCount;
-			float halfSize = nInternalUnitSize * 0.5f;
-			if( nInternalUnitSize <= 1f )
+			float halfSize = internalUnitSize * 0.5f;
+			if( internalUnitSize <= 1f )
 			{
 				nLinePointsCount = 2;
 
 				unitLinePointsArray[0] = new Vec2( -v.Y, v.X ) * ( halfSize * 1.1f );
 				unitLinePointsArray[1] = new Vec2( -v.Y, v.X ) * ( -halfSize * 1.1f );
 			}
-			else if( nInternalUnitSize <= 2f )
+			else if( internalUnitSize <= 2f )
 			{
 				nLinePointsCount = 3;
 
@@ -800,21 +800,21 @@ namespace Engine
 			return false;
 		}
 
-		int SmoothPath( Vec2 startPosition, int nFinalPathCount, float nInternalUnitSize )
+		int SmoothPath( Vec2 startPosition, int nFinalPathCount, float internalUnitSize )
 		{
 			int count = 0;
 			Vec2 point1 = startPosition;
 
-			Vec2i vCurrent_1 = re2NodesFinal[0];
+			Vec2i vCurrent_1 = pathNodes[0];
 			Vec2 vPoint2 = new Vec2( vCurrent_1.X + 0.5f, vCurrent_1.Y + 0.5f );
 
 			for( int n = 1; n < nFinalPathCount; n++ )
 			{
-				Vec2i vCurrent_2 = re2NodesFinal[n];
+				Vec2i vCurrent_2 = pathNodes[n];
 				Vec2 vPoint3 = new Vec2( vCurrent_2.X + 0.5f, vCurrent_2.Y + 0.5f );
-				if( LineIntersect( point1, vPoint3, nInternalUnitSize ) )
+				if( LineIntersect( point1, vPoint3, internalUnitSize ) )
 				{
-					re2NodesFinal[count++] = vCurrent_1;
+					pathNodes[count++] = vCurrent_1;
 					point1 = vPoint2;
 				}
 
@@ -822,7 +822,7 @@ namespace Engine
 				vPoint2 = vPoint3;
 			}
 
-			re2NodesFinal[count++] = vCurrent_1;
+			pathNodes[count++] = vCurrent_1;
 			return count;
 		}
 
@@ -841,13 +841,13 @@ namespace Engine
 
 			path.Clear();
 
-			float internalUnitSize = unitSize * Type.BaseHeight;
+			float internalUnitSize = unitSize * Type.InverseFieldSize;
 			int nInternalUnitSize = (int)( internalUnitSize + 0.99999f );
 			if( nInternalUnitSize == 0 )
 				Log.Fatal( "nInternalUnitSize = 0" );
 
-			Vec2 startInGrid = ( start - _gridMin.ToVec2() ) * Type.BaseHeight;
-			Vec2 endInGrid = ( end - _gridMin.ToVec2() ) * Type.BaseHeight;
+			Vec2 startInGrid = ( start - _gridMin.ToVec2() ) * Type.InverseFieldSize;
+			Vec2 endInGrid = ( end - _gridMin.ToVec2() ) * Type.InverseFieldSize;
 			Vec2i p1 = new Vec2i( (int)startInGrid.X, (int)startInGrid.Y );
 			Vec2i p2 = new Vec2i( (int)endInGrid.X, (int)endInGrid.Y );
 
@@ -868,7 +868,7 @@ namespace Engine
 			}
 
 			//add start point
-			re2NodesFinal[0] = p1;
+			pathNodes[0] = p1;
 
 			if( smooth )
 			{
@@ -879,7 +879,7 @@ namespace Engine
 
 			for( int n = 0; n < nFinalPathCount; n++ )
 			{
-				Vec2 vPathPoint = new Vec2( (float)re2NodesFinal[n].X, (float)re2NodesFinal[n].Y )
+				Vec2 vPathPoint = new Vec2( pathNodes[n].X, pathNodes[n].Y )
 					+ new Vec2( 0.5f, 0.5f );
 				path.Add( vPathPoint * Type.FieldSize + _gridMin.ToVec2() );
 			}
@@ -1060,7 +1060,7 @@ namespace Engine
 			if( !initialized )
 				CreateGrid();
 
-			int nInternalUnitSize = (int)( unitSize * Type.BaseHeight + 0.99999f );
+			int nInternalUnitSize = (int)( unitSize * Type.InverseFieldSize + 0.99999f );
 			Vec2i newPos = FindNearestEmptyPosition( WorldPositionToGridIndices( pos ), nInternalUnitSize );
 			Vec2 retPos = newPos.ToVec2() * Type.FieldSize + _gridMin.ToVec2();
 			retPos.X += Type.FieldSize * 0.5f;

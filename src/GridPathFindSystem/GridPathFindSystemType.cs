@@ -33,12 +33,12 @@ namespace Engine
 		}
 
 		[Browsable( false )]
-		internal float BaseHeight
+		internal float InverseFieldSize
 		{
-			get { return baseHeight; }
-			set { baseHeight = value; }
+			get { return inverseFieldSize; }
+			set { inverseFieldSize = value; }
 		}
-		float baseHeight;
+		float inverseFieldSize;
 
 		[DefaultValue( true ), FieldSerialize( "smooth" )]
 		bool smooth = true;
