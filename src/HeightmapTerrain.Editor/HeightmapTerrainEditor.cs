@@ -92,8 +92,7 @@ namespace Engine.MapSystem.Editor
 			while( true )
 			{
 				//Set unique name
-				string name = "";
-				name += index.ToString();
+				string name = index.ToString();
 
 				bool sameNameExists = owner.Layers.Exists( delegate( HeightmapTerrain.Layer l )
 					{
