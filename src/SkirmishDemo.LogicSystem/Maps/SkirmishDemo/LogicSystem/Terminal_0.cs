@@ -337,21 +337,21 @@ namespace Maps_SkirmishDemo_LogicSystem_LogicSystemScripts
 
 		public void ourUnits_Click( EButton sender )
 		{
-			string type = ( (EControl)sender ).Text;
+			string type = sender.Text;
 
-			int heightOffset = -10;
-			int heightRounding = 5;
+			int yOffset = -10;
+			int yStep = 5;
 			if( type == "Robot" )
-				heightRounding = 13;
+				yStep = 13;
 			else if( type == "Turret" )
 			{
-				heightOffset = 0;
-				heightRounding = 20;
+				yOffset = 0;
+				yStep = 20;
 			}
 
 			EntityType entityType = EntityTypes.Instance.GetByName( type );
 
-			for( float y = heightOffset; y <= 11; y += heightRounding )
+			for( float y = yOffset; y <= 11; y += yStep )
 			{
 				//find place
 				bool spawnReady = false;
@@ -401,21 +401,21 @@ namespace Maps_SkirmishDemo_LogicSystem_LogicSystemScripts
 
 		public void enemyUnits_Click( EButton sender )
 		{
-			string type = ( (EControl)sender ).Text;
+			string type = sender.Text;
 
-			int heightOffset = -10;
-			int heightRounding = 5;
+			int yOffset = -10;
+			int yStep = 5;
 			if( type == "Robot" )
-				heightRounding = 13;
+				yStep = 13;
 			else if( type == "Turret" )
 			{
-				heightOffset = 0;
-				heightRounding = 20;
+				yOffset = 0;
+				yStep = 20;
 			}
 
 			EntityType entityType = EntityTypes.Instance.GetByName( type );
 
-			for( float y = heightOffset; y <= 11; y += heightRounding )
+			for( float y = yOffset; y <= 11; y += yStep )
 			{
 				//find place
 				bool spawnReady = false;
@@ -475,7 +475,7 @@ namespace Maps_SkirmishDemo_LogicSystem_LogicSystemScripts
 		public void die_Click( EButton sender )
 		{
 			foreach( Unit unit in selectedUnits )
-				( unit ).Die();
+				unit.Die();
 		}
 
 		public void UpdateUnitsInfoControls()
