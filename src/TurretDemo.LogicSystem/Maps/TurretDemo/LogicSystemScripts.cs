@@ -42,7 +42,7 @@ namespace Maps_TurretDemo_LogicSystem_LogicSystemScripts
 
 
 		public GameMap_Class( GameMap ownerEntity )
-			: base( (Entity)ownerEntity )
+			: base( ownerEntity )
 		{
 			__ownerEntity = ownerEntity;
 
@@ -234,8 +234,8 @@ public GameMap Owner { get { return __ownerEntity; } }
 
 			Bounds bounds = new Bounds( point.Position );
 			bounds.Expand( new Vec3( 2, 2, 2 ) );
-			Body[] bs = PhysicsWorld.Instance.VolumeCast( bounds, 5 );
-			if( bs.Length != 0 )
+			Body[] bodies = PhysicsWorld.Instance.VolumeCast( bounds, 5 );
+			if( bodies.Length != 0 )
 				return false;
 
 
@@ -474,11 +474,11 @@ public GameMap Owner { get { return __ownerEntity; } }
 				{
 					enemy.Die();
 
-					Dynamic sui = (Dynamic)Entities.Instance.Create( "MonsterSuicideObject", Map.Instance );
-					sui.Position = enemy.Position;
-					sui.PostCreate();
+					Dynamic suicideObject = (Dynamic)Entities.Instance.Create( "MonsterSuicideObject", Map.Instance );
+					suicideObject.Position = enemy.Position;
+					suicideObject.PostCreate();
 
-					sui.Die();
+					suicideObject.Die();
 					return;
 				}
 			}
@@ -516,7 +516,7 @@ namespace Maps_TurretDemo_LogicSystem_LogicSystemScripts
 	{
 		GameGuiObject __ownerEntity;
 		public Placard_Game( GameGuiObject ownerEntity )
-			: base( (Entity)ownerEntity )
+			: base( ownerEntity )
 		{
 			__ownerEntity = ownerEntity;
 			
