@@ -12,9 +12,9 @@ namespace Maps_UISystemDemo_LogicSystem_LogicSystemScripts
 		public void PostCreated( bool loaded )
 		{
 			{
-				var tempVideoBox = Owner.MainControl.Controls["Video"] as Engine.UISystem.EVideoBox;
-				(Owner.MainControl.Controls["Play"] as Engine.UISystem.EButton).Click += delegate( Engine.UISystem.EButton sender ) { if ( tempVideoBox.IsEndOfFile() ) { tempVideoBox.Reload(); tempVideoBox.Pause = false; } else { tempVideoBox.Pause = !tempVideoBox.Pause; } };
-				(Owner.MainControl.Controls["Loop"] as Engine.UISystem.ECheckBox).CheckedChange += delegate(Engine.UISystem.ECheckBox sender){ tempVideoBox.Loop = sender.Checked; };
+				var videoBox = Owner.MainControl.Controls["Video"] as Engine.UISystem.EVideoBox;
+				(Owner.MainControl.Controls["Play"] as Engine.UISystem.EButton).Click += delegate( Engine.UISystem.EButton sender ) { if ( videoBox.IsEndOfFile() ) { videoBox.Reload(); videoBox.Pause = false; } else { videoBox.Pause = !videoBox.Pause; } };
+				(Owner.MainControl.Controls["Loop"] as Engine.UISystem.ECheckBox).CheckedChange += delegate(Engine.UISystem.ECheckBox sender){ videoBox.Loop = sender.Checked; };
 			}
 		}
 	}
