@@ -46,7 +46,7 @@ namespace Zenvenor.Editor
             this.tabControlMainForm.SelectedIndex = 0;
             this.tabControlMainForm.Size = new System.Drawing.Size(973, 557);
             this.tabControlMainForm.TabIndex = 0;
-            this.tabControlMainForm.SelectedIndexChanged += new System.EventHandler(this.tabControlMainForm_TabIndexChanged);
+            this.tabControlMainForm.SelectedIndexChanged += new System.EventHandler(this.tabControlMainForm_SelectedIndexChanged);
             // 
             // tabPageStateEngine
             // 

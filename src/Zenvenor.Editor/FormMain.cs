@@ -41,7 +41,7 @@ namespace Zenvenor.Editor
             }
         }
 
-        private void tabControlMainForm_TabIndexChanged(object sender, System.EventArgs e)
+        private void tabControlMainForm_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             // Check states before change tabs (we save only in memory the changes here)
             userControlState.SaveState(sender, null);
