@@ -116,8 +116,8 @@ namespace Zenvenor.StateEditor
             this.MinimumSize = new System.Drawing.Size(482, 441);
             this.Name = "UserControlStateEditor";
             this.Size = new System.Drawing.Size(493, 441);
-            this.Load += new System.EventHandler(this.UserControlMain_Load);
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.MainFormServerEditor_Paint);
+            this.Load += new System.EventHandler(this.UserControlStateEditor_Load);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.UserControlStateEditor_Paint);
             this.statusStripContent.ResumeLayout(false);
             this.statusStripContent.PerformLayout();
             this.ResumeLayout(false);

@@ -99,7 +99,7 @@ namespace Zenvenor.StateEditor
         }
 
 
-        private void MainFormServerEditor_Paint(object sender, PaintEventArgs e)
+        private void UserControlStateEditor_Paint(object sender, PaintEventArgs e)
         {
             Graphics graphics = e.Graphics;
             Pen bleu = new Pen(Color.Blue, 2), rouge = new Pen(Color.Red, 2);
@@ -119,14 +119,14 @@ namespace Zenvenor.StateEditor
                     if (allLinks[j].Modele.GUIDPere == allBulleText[i].Modele.GUID)
                     {
                         link1 = true;
-                        foreach (BulleTexte ben2 in allBulleText)
-                            if (allLinks[j].Modele.GUIDFils == ben2.Modele.GUID)
+                        foreach (BulleTexte bulleFils in allBulleText)
+                            if (allLinks[j].Modele.GUIDFils == bulleFils.Modele.GUID)
                             {
                                 link2 = true;
                                 Pen crayon = rouge;
                                 if (allLinks[j].Modele.IsClientDeclenche)
                                     crayon = bleu;
-                                Point bas = new Point(ben2.Location.X + ben2.ClientSize.Width / 2, ben2.Location.Y);
+                                Point bas = new Point(bulleFils.Location.X + bulleFils.ClientSize.Width / 2, bulleFils.Location.Y);
                                 graphics.DrawLine(crayon, haut, bas);
                                 int Ox=(int)(haut.X * coef + (bas.X-50) * (1-coef));
                                 int Oy=(int)(haut.Y * coef + (bas.Y-50) * (1-coef));
@@ -215,7 +215,7 @@ namespace Zenvenor.StateEditor
                 allobjects.allBulesText.Add(allBulleText[i].Modele);
             for (int i = 0; i < allLinks.Count; i++)
                 allobjects.allLinks.Add(allLinks[i].Modele);
-            XmlListPacketLoadingSaving(xmlFilePathState, allobjects);
+            XmlAllObjectsSaving(xmlFilePathState, allobjects);
         }
 
         private void LoadXml()
@@ -223,7 +223,7 @@ namespace Zenvenor.StateEditor
             for (int i = 0; i < allBulleText.Count; )
                 allBulleText[i].Parent.Controls.Remove(allBulleText[i]);
 
-            AllObjects allobjects = XmlListPacketLoadingLoading(xmlFilePathState);
+            AllObjects allobjects = XmlAllObjectsLoading(xmlFilePathState);
             loadingFailed = (allobjects == null);
             if (loadingFailed)
                 return;
@@ -246,11 +246,11 @@ namespace Zenvenor.StateEditor
             }
         }
 
-        private static AllObjects XmlListPacketLoadingLoading(string filePath)
+        private static AllObjects XmlAllObjectsLoading(string filePath)
         {
-            AllObjects allPacket = new AllObjects();
+            AllObjects allObjects = new AllObjects();
             if (!File.Exists(filePath))
-                return allPacket;
+                return allObjects;
 
             FileStream fs = null;
             try
@@ -259,12 +259,12 @@ namespace Zenvenor.StateEditor
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.XmlResolver = null;
                 using (XmlReader reader = XmlReader.Create(fs, settings))
-                    allPacket = (AllObjects)xmls.Deserialize(reader);
+                    allObjects = (AllObjects)xmls.Deserialize(reader);
             }
             catch (Exception ex)
             {
                 MessageBox.Show("Impossible de charger le fichier de configuration : " + filePath + "(" + ex.Message + ")");
-                allPacket = null;
+                allObjects = null;
             }
             finally
             {
@@ -272,16 +272,16 @@ namespace Zenvenor.StateEditor
                     fs.Close();
             }
 
-            return allPacket;
+            return allObjects;
         }
 
-        private void XmlListPacketLoadingSaving(string filePath, AllObjects allPacket)
+        private void XmlAllObjectsSaving(string filePath, AllObjects allObjects)
         {
             FileStream fs = null;
             try
             {
                 fs = new FileStream(filePath, FileMode.Create);
-                xmls.Serialize(fs, allPacket);
+                xmls.Serialize(fs, allObjects);
             }
             catch (Exception ex)
             {
@@ -305,7 +305,7 @@ namespace Zenvenor.StateEditor
             SaveXml();
         }
 
-        private void UserControlMain_Load(object sender, EventArgs e)
+        private void UserControlStateEditor_Load(object sender, EventArgs e)
         {
             if (Process.GetCurrentProcess().ProcessName != "devenv")
             {

@@ -35,7 +35,7 @@ namespace Zenvenor.StateEditor.FormOption
             this.labelPacket = new System.Windows.Forms.Label();
             this.buttonAccept = new System.Windows.Forms.Button();
             this.radioButtonClientSending = new System.Windows.Forms.RadioButton();
-            this.radioButton1 = new System.Windows.Forms.RadioButton();
+            this.radioButtonServerSending = new System.Windows.Forms.RadioButton();
             this.labelTextChildren = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
@@ -109,15 +109,15 @@ namespace Zenvenor.StateEditor.FormOption
             this.radioButtonClientSending.UseVisualStyleBackColor = true;
             this.radioButtonClientSending.CheckedChanged += new System.EventHandler(this.radioButtonClientSending_CheckedChanged);
             // 
-            // radioButton1
+            // radioButtonServerSending
             // 
-            this.radioButton1.AutoSize = true;
-            this.radioButton1.Location = new System.Drawing.Point(12, 35);
-            this.radioButton1.Name = "radioButton1";
-            this.radioButton1.Size = new System.Drawing.Size(175, 17);
-            this.radioButton1.TabIndex = 6;
-            this.radioButton1.Text = "Raise on server packet sending";
-            this.radioButton1.UseVisualStyleBackColor = true;
+            this.radioButtonServerSending.AutoSize = true;
+            this.radioButtonServerSending.Location = new System.Drawing.Point(12, 35);
+            this.radioButtonServerSending.Name = "radioButtonServerSending";
+            this.radioButtonServerSending.Size = new System.Drawing.Size(175, 17);
+            this.radioButtonServerSending.TabIndex = 6;
+            this.radioButtonServerSending.Text = "Raise on server packet sending";
+            this.radioButtonServerSending.UseVisualStyleBackColor = true;
             // 
             // labelTextChildren
             // 
@@ -133,7 +133,7 @@ namespace Zenvenor.StateEditor.FormOption
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(310, 254);
             this.Controls.Add(this.labelTextChildren);
-            this.Controls.Add(this.radioButton1);
+            this.Controls.Add(this.radioButtonServerSending);
             this.Controls.Add(this.radioButtonClientSending);
             this.Controls.Add(this.buttonAccept);
             this.Controls.Add(this.labelPacket);
@@ -158,7 +158,7 @@ namespace Zenvenor.StateEditor.FormOption
         private System.Windows.Forms.Label labelPacket;
         private System.Windows.Forms.Button buttonAccept;
         private System.Windows.Forms.RadioButton radioButtonClientSending;
-        private System.Windows.Forms.RadioButton radioButton1;
+        private System.Windows.Forms.RadioButton radioButtonServerSending;
         private System.Windows.Forms.Label labelTextChildren;
     }
 }

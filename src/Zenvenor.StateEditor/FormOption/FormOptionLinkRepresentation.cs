@@ -37,7 +37,7 @@ namespace Zenvenor.StateEditor.FormOption
                 comboBoxFather.Items.Add(modele.NameFils);
                 comboBoxFather.SelectedIndex = 0;
                 radioButtonClientSending.Checked = modele.IsClientDeclenche;
-                radioButton1.Checked = !radioButtonClientSending.Checked;
+                radioButtonServerSending.Checked = !radioButtonClientSending.Checked;
                 SelectFromModel();
             }
         }
