@@ -67,7 +67,7 @@ namespace BallJointBindings
 		
 		protected override unsafe bool OnUpdateBreakState()
 		{
-			return nativeJoint != null && (NativeFunctions.JointNative.NxJoint_getState(nativeJoint) & (App.Enums.Direction.DirectionKind)2) != 0;
+			return nativeJoint != null && (NativeFunctions.JointNative.NxJoint_getState(nativeJoint) & App.Enums.Direction.DirectionKind.JointBroken) != 0;
 		}
 		
 		protected unsafe void ApplyBreakForces()
@@ -101,7 +101,7 @@ namespace BallJointBindings
 				get
 				{
 					Log.Warning("PhysXBallJoint: Axis: property \"Angle\" are not supported.");
-					return (Radian)float.MinValue;
+					return float.MinValue;
 				}
 			}
 			
@@ -110,7 +110,7 @@ namespace BallJointBindings
 				get
 				{
 					Log.Warning("PhysXBallJoint: Axis: property \"Velocity\" are not supported.");
-					return (Radian)float.MinValue;
+					return float.MinValue;
 				}
 			}
 			

@@ -12,8 +12,7 @@ namespace NativeBridge
 		{
 			int size = sizeof(IntPtr);
 			int* sizePointer = &size;
-			BridgeState state = NativeUtils_CheckNativeBridgeObject(new IntPtr(sizePointer));
-			return state;
+			return NativeUtils_CheckNativeBridgeObject(new IntPtr(sizePointer));
 		}
 		
 		public enum BridgeState

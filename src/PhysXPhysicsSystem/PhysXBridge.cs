@@ -49,10 +49,10 @@ namespace PhysXBridge
 				return;
 
 			float linearScale = .4f;
-			ActorNative.NxActor_setSleepLinearVelocity( nativeBody, Sleepiness * linearScale + 0f );
+			ActorNative.NxActor_setSleepLinearVelocity( nativeBody, Sleepiness * linearScale );
 
 			float angularScale = .2f;
-			ActorNative.NxActor_setSleepAngularVelocity( nativeBody, Sleepiness * angularScale + 0f );
+			ActorNative.NxActor_setSleepAngularVelocity( nativeBody, Sleepiness * angularScale );
 			ActorNative.NxActor_setSleepEnergyThreshold( nativeBody, MathFunctions.Pow( Sleepiness, 8.0f ) * 2f ) ;
 		}
 
@@ -263,10 +263,10 @@ namespace PhysXBridge
 
 				foreach( IntPtr ptr in nativeShapes )
 				{
-					NativeShapeInterop.NativeShape* dr = (NativeShapeInterop.NativeShape*)ptr.ToPointer();
-					if( dr != null )
+					NativeShapeInterop.NativeShape* shape = (NativeShapeInterop.NativeShape*)ptr.ToPointer();
+					if( shape != null )
 					{
-						int shapeNumber = (int)(IntPtr)NativeShapeInterop.NativeShape.NxShape_getUserData( dr );
+						int shapeNumber = (int)(IntPtr)NativeShapeInterop.NativeShape.NxShape_getUserData( shape );
 						physicsSystem.shapePushedToWorldNumber.Remove( shapeNumber );
 					}
 				}
@@ -278,10 +278,10 @@ namespace PhysXBridge
 
 				if( jointBodies != null )
 				{
-					foreach( var jb in jointBodies )
+					foreach( var ptr in jointBodies )
 					{
-						NativeJointInterop.NativeJoint* dr = (NativeJointInterop.NativeJoint*)jb.ToPointer();
-						NativeSceneInterop.NativeSceneJoints.NxScene_releaseJoint( (void*)physicsSystem.nativeJointScene, dr );
+						NativeJointInterop.NativeJoint* joint = (NativeJointInterop.NativeJoint*)ptr.ToPointer();
+						NativeSceneInterop.NativeSceneJoints.NxScene_releaseJoint( (void*)physicsSystem.nativeJointScene, joint );
 					}
 					jointBodies = null;
 				}
@@ -350,10 +350,10 @@ namespace PhysXBridge
 					continue;
 
 				Shape nShape = Shapes[ shapeN ];
-				GeometryHandles.MeshGeometryHandle* dr = PhysicsRuntime.PhysicsContext.GetInstance().GetMeshGeometryBy( nShape );
-				if( dr != null )
+				GeometryHandles.MeshGeometryHandle* meshGeometry = PhysicsRuntime.PhysicsContext.GetInstance().GetMeshGeometryBy( nShape );
+				if( meshGeometry != null )
 				{
-					NativeShapeInterop.NativeShape.NxShape_setMeshData( shape, dr );
+					NativeShapeInterop.NativeShape.NxShape_setMeshData( shape, meshGeometry );
 				}
 			}
 		}

@@ -46,14 +46,14 @@ namespace Physics.Joints
         /// </summary>
         public unsafe void UpdateFromLibrary()
         {
-            if ((void*)nativeJoint == null)
+            if (nativeJoint == null)
             {
                 return;
             }
 
             // anchor point.
             Engine.MathEx.Vec3 anchor;
-            NativeFunctions.JointNative.NxJoint_getGlobalAnchor((void*)this.nativeJoint, out anchor);
+            NativeFunctions.JointNative.NxJoint_getGlobalAnchor(this.nativeJoint, out anchor);
 
             // axises (not normalized).
             Engine.MathEx.Vec3 axis1Direction = base.Body1.Rotation * this.localAxis1;
@@ -70,7 +70,7 @@ namespace Physics.Joints
         public override unsafe bool IsStability()
         {
             // we can't say anything about stability if joint not in physics.
-            if ((void*)nativeJoint == null)
+            if (nativeJoint == null)
             {
                 return true;
             }
@@ -92,12 +92,12 @@ namespace Physics.Joints
         /// <returns>True if breaks otherwise false.</returns>
         protected override unsafe bool OnUpdateBreakState()
         {
-            if ((void*)nativeJoint == null)
+            if (nativeJoint == null)
             {
                 return false;
             }
 
-            return (NativeFunctions.JointNative.NxJoint_getState((void*)nativeJoint) & App.Enums.Direction.DirectionKind.JointBroken) != 0;
+            return (NativeFunctions.JointNative.NxJoint_getState(nativeJoint) & App.Enums.Direction.DirectionKind.JointBroken) != 0;
         }
 
         /// <summary>
@@ -105,12 +105,12 @@ namespace Physics.Joints
         /// </summary>
         protected unsafe void ApplyBreakLimits()
         {
-            if ((void*)nativeJoint == null)
+            if (nativeJoint == null)
             {
                 return;
             }
 
-            NativeFunctions.JointNative.NxJoint_setBreakable((void*)nativeJoint,
+            NativeFunctions.JointNative.NxJoint_setBreakable(nativeJoint,
                 base.BreakMaxForce > 0 ? base.BreakMaxForce / 540f : PhysXSdkInterop.PhysXSdk.UnsetValue,
                 base.BreakMaxTorque > 0 ? base.BreakMaxTorque / 2160f : PhysXSdkInterop.PhysXSdk.UnsetValue);
         }
@@ -206,6 +206,6 @@ namespace Physics.Joints
 
         private Engine.MathEx.Vec3 localAxis1 = Engine.MathEx.Vec3.Zero;
         private Engine.MathEx.Vec3 localAxis2 = Engine.MathEx.Vec3.Zero;
-    };
+    }
 
 }

@@ -1,4 +1,4 @@
-namespace iBJHpnkyvFUFnhpn12w
+namespace App.Enums.Visibility
 {
 	internal enum VisibilityState
 	{
