@@ -10,7 +10,7 @@ namespace Physics.Joints
         {
             PhysicsRuntime.PhysicsContext physicsSystem = PhysicsRuntime.PhysicsContext.GetInstance();
 
-            if ((void*)nativeJoint != null)
+            if (nativeJoint != null)
             {
                 NativeSceneInterop.NativeSceneJoints.NxScene_releaseJoint((void*)physicsSystem.nativeJointScene, (NativeJointInterop.NativeJoint*)nativeJoint);
                 nativeJoint = null;
