@@ -33,7 +33,7 @@ namespace Zenvenor.StateEditor
         /// </summary>
         public void GenerateGuid()
         {
-            this.modele.GUID = this.GetHashCode();
+            this.modele.GUID = Guid.NewGuid().GetHashCode();
         }
         
         private bool selected = false;

@@ -64,7 +64,7 @@ namespace Zenvenor.StateEditor
         /// </summary>
         public void GenerateGuid()
         {
-            this.modele.GUID = this.GetHashCode();
+            this.modele.GUID = Guid.NewGuid().GetHashCode();
         }
 
         private void Action_DoubleClick(object sender, EventArgs e)
@@ -82,6 +82,7 @@ namespace Zenvenor.StateEditor
                 this.Modele = formOption.Modele;
                 this.Parent.Refresh();
             }
+            formOption.Dispose();
         }
 
         private void buttonSuppress_Click(object sender, EventArgs e)

@@ -138,10 +138,14 @@ namespace Zenvenor.StateEditor
                 if (!link1 || !link2)
                 {
                     allLinks[j].Modele = null;
+                    bleu.Dispose();
+                    rouge.Dispose();
                     this.Refresh();
                     return;
                 }
             }
+            bleu.Dispose();
+            rouge.Dispose();
         }
 
         private void buttonLink_Click(object sender, EventArgs e)
@@ -201,21 +205,22 @@ namespace Zenvenor.StateEditor
                     Controls.Add(temp);
                     allLinks.Add(temp);
                 }
+                frm.Dispose();
                 this.Refresh();
 
             }
         }
 
-        private void SaveXml()
+        private bool SaveXml()
         {
             if (loadingFailed)
-                return;
+                return false;
             AllObjects allobjects = new AllObjects();
             for (int i = 0; i < allBulleText.Count; i++)
                 allobjects.allBulesText.Add(allBulleText[i].Modele);
             for (int i = 0; i < allLinks.Count; i++)
                 allobjects.allLinks.Add(allLinks[i].Modele);
-            XmlAllObjectsSaving(xmlFilePathState, allobjects);
+            return XmlAllObjectsSaving(xmlFilePathState, allobjects);
         }
 
         private void LoadXml()
@@ -275,17 +280,19 @@ namespace Zenvenor.StateEditor
             return allObjects;
         }
 
-        private void XmlAllObjectsSaving(string filePath, AllObjects allObjects)
+        private bool XmlAllObjectsSaving(string filePath, AllObjects allObjects)
         {
             FileStream fs = null;
             try
             {
                 fs = new FileStream(filePath, FileMode.Create);
                 xmls.Serialize(fs, allObjects);
+                return true;
             }
             catch (Exception ex)
             {
                 MessageBox.Show("Impossible de sauvegarder le fichier de configuration : " + filePath + "(" + ex.Message + ")");
+                return false;
             }
             finally
             {
@@ -296,8 +303,8 @@ namespace Zenvenor.StateEditor
 
         private void timerSave_Tick(object sender, EventArgs e)
         {
-            SaveXml();
-            this.toolStripStatusLabelWhenSaved.Text = "Saved on " + System.DateTime.Now.ToString("T");
+            if (SaveXml())
+                this.toolStripStatusLabelWhenSaved.Text = "Saved on " + System.DateTime.Now.ToString("T");
         }
 
         public void SaveState(object sender, FormClosingEventArgs e)
@@ -328,6 +335,7 @@ namespace Zenvenor.StateEditor
             frm.allBulles = allBullesXml;
             frm.allLinks = AllLinkXml;
             frm.ShowDialog();
+            frm.Dispose();
         }
 
     }

@@ -103,14 +103,17 @@ namespace Zenvenor.Tests
             Call(states[0], "Mouse_Click");
             Call(states[1], "Mouse_Click");
 
+            Form dialog = null;
             WhenShown<FormOptionLinkRepresentation>(link =>
             {
+                dialog = link;
                 ListBox packets = Find<ListBox>(link, "listBoxPacketSelection");
                 Assert.Equal(new object[] { "personnagehumain" }, packets.Items.Cast<object>());
                 packets.SelectedIndex = 0;
                 Find<Button>(link, "buttonAccept").PerformClick();
             });
             Find<Button>(editor, "buttonLink").PerformClick();
+            Assert.True(dialog.IsDisposed);
             return editor;
         }
 
@@ -135,13 +138,47 @@ namespace Zenvenor.Tests
         private static string Export(UserControlStateEditor editor)
         {
             string code = null;
+            Form[] dialogs = new Form[2];
             WhenShown<FormOptionGenerate>(generate =>
             {
-                WhenShown<FormPrintGenerate>(print => { code = print.Texte; print.Close(); generate.Close(); });
+                WhenShown<FormPrintGenerate>(print => { code = print.Texte; dialogs[1] = print; print.Close(); generate.Close(); });
                 Find<Button>(generate, "buttonGenerate").PerformClick();
+                dialogs[0] = generate;
             });
             Find<Button>(editor, "buttonExport").PerformClick();
+            Assert.All(dialogs, dialog => Assert.True(dialog.IsDisposed));
             return code;
+        }
+
+        [Fact]
+        public void DoubleClickedLinkTakesTheEditedOptions()
+        {
+            UserControlStateEditor editor = EditorWithLinkedStates(Show(new UserControlStateEditor()));
+            LinkRepresentation link = editor.Controls.OfType<LinkRepresentation>().Single();
+            Form dialog = null;
+            WhenShown<FormOptionLinkRepresentation>(option =>
+            {
+                dialog = option;
+                Find<RadioButton>(option, "radioButtonClientSending").Checked = true;
+                Find<Button>(option, "buttonAccept").PerformClick();
+            });
+
+            Call(link, "Action_DoubleClick");
+
+            Assert.Equal("Send by the client", Find<Label>(link, "labelTypePaquet").Text);
+            Assert.True(dialog.IsDisposed);
+        }
+
+        [Fact]
+        public void FailedAutosaveIsNotReportedAsSaved()
+        {
+            UserControlStateEditor.XMLFilePathState = Path.Combine(dir, "missing", "States.xml");
+            UserControlStateEditor editor = Show(new UserControlStateEditor());
+            WhenShown<Form>(box => box.Close(), "MessageBoxForm");
+
+            Call(editor, "timerSave_Tick");
+
+            Assert.Equal("Launched", Find<StatusStrip>(editor, "statusStripContent").Items[0].Text);
         }
 
         [Fact]

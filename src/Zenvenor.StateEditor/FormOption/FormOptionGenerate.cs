@@ -21,6 +21,7 @@ namespace Zenvenor.StateEditor.FormOption
             FormPrintGenerate frmPrintGenerate = new FormPrintGenerate();
             frmPrintGenerate.Texte = this.Generate();
             frmPrintGenerate.ShowDialog();
+            frmPrintGenerate.Dispose();
         }
 
         private void buttonClose_Click(object sender, EventArgs e)
