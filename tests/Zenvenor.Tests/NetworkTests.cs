@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using Xunit;
 using Zenvenor.Mediator.FullClasses;
@@ -65,6 +67,15 @@ namespace Zenvenor.Tests
             BinarySerialisationEngine engine = new BinarySerialisationEngine();
 
             Assert.Null(engine.Deserialise(engine.Serialise(new Version(1, 2))));
+        }
+
+        [Fact]
+        public void BinarySerialisationGivesTheFormattersBytesAndNoMore()
+        {
+            MemoryStream written = new MemoryStream();
+            new BinaryFormatter().Serialize(written, TotoPacket().BinaryFrame);
+
+            Assert.Equal(written.ToArray(), new BinarySerialisationEngine().Serialise(TotoPacket().BinaryFrame));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace Zenvenor.NetworkEngine.Concrete.Engines.Serialisation
                 MemoryStream ms = new MemoryStream();
                 bf.Serialize(ms, obj);
 
-                return (ms.GetBuffer());
+                return (ms.ToArray());
             }
             catch (Exception e)
             {
