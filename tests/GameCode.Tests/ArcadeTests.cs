@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using System.Linq;
 using Engine;
 using Engine.EntitySystem;
@@ -140,6 +142,23 @@ namespace GameCode.Tests
 			Ticks( 1 );
 			Assert.Empty( Enemies() );
 			Assert.Equal( "Level 2", Placard( "MainText" ) );
+		}
+
+		[Fact]
+		public void PlayerCharacterKeepsOneDestroyingHandlerOverTheLevels()
+		{
+			PlayerCharacter player = MapHost.Create<PlayerCharacter>( "Player", "Player", new Vec3( 0, -5, 1 ) );
+			player.PostCreate();
+			Start();
+			Ticks( 11 * 30 );
+			game.remainingCount = 1;
+			Enemies().First( u => u != player ).SetDeleted();
+			Start();
+
+			Delegate destroying = (Delegate)typeof( Entity ).GetField( "Destroying", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( player );
+			Assert.Single( destroying.GetInvocationList() );
+			player.SetDeleted();
+			Assert.Equal( 0, game.gameTime );
 		}
 
 		[Fact]

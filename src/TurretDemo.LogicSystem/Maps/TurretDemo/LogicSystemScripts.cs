@@ -501,11 +501,14 @@ public GameMap Owner { get { return __ownerEntity; } }
 			}
 			if( player != null )
 			{
-				player.Destroying += delegate( Entity entity )
-				{
-					GameStop( false );
-				};
+				player.Destroying -= MainPlayerUnitDestroying;
+				player.Destroying += MainPlayerUnitDestroying;
 			}
+		}
+
+		public void MainPlayerUnitDestroying( Entity entity )
+		{
+			GameStop( false );
 		}
 	}
 }
