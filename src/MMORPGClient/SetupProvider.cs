@@ -170,7 +170,11 @@ namespace Zenvenor.MMORPGClient
 			foreach ( UISystem.EControl control in UISystem.ScreenControlManager.Instance.Controls )
 			{
 				if ( control is MessageBoxWindow )
+				{
+					if ( loadingUI != null )
+						loadingUI.SetShouldDetach();
 					return false;
+				}
 			}
 
 			CreateGameWindowForMap();
