@@ -1,6 +1,6 @@
 using System;
-using System.Reflection;
 using System.Linq;
+using System.Reflection;
 using Engine;
 using Engine.EntitySystem;
 using Engine.MapSystem;
